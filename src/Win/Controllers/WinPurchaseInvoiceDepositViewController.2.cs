@@ -1,0 +1,69 @@
+namespace PelriNo.Purchase.Win.Controllers
+{
+    using DevExpress.ExpressApp;
+    using DevExpress.ExpressApp.Win.Editors;
+    using PelriNo.Purchase.Controllers;
+    using PelriNo.BO.Purchase;
+    using PelriNo.Sys.Interfaces;
+    using System.ComponentModel;
+
+    public class WinPurchaseInvoiceDepositViewController : PurchaseInvoiceDepositViewController
+    {
+        /// <summary>
+        /// Deposit items carried over from a transferred document are saved first at the invoice
+        /// currency rate, and only then is the user offered a view of them.
+        /// </summary>
+        protected override void ShowDepositScreen(PelriNo.BO.AP.APDepositInquiry _DepositInquiry)
+        {
+            ISysaVelApplication iApp = Application as ISysaVelApplication;
+
+            // GetDepositItems is called twice, so it is evaluated again before the save.
+            if (_DepositInquiry.GetDepositItems().Count > 0)
+            {
+                SaveDeposit(_DepositInquiry.GetDepositItems(), _Invoice.CurrencyRate);
+
+                if (iApp.AskConfirmation("Transferred document contains deposit item. Do you want to view the deposit data?") == ConfirmationResult.Yes)
+                {
+                    _ActionDeposit.DoExecute();
+                }
+            }
+            else
+            {
+                // Outstanding supplier deposits are offered for matching only when the transfer
+                // brought in no deposit items.
+                if (_DepositInquiry.OutstandingItems.Count > 0)
+                {
+                    if (iApp.AskConfirmation("There is outstanding deposit(s) for this supplier. Do you want to match the deposit(s) for this invoice?") == ConfirmationResult.Yes)
+                    {
+                        _ActionDeposit.DoExecute();
+                    }
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+        }
+        #endregion
+    }
+}
