@@ -11,14 +11,10 @@ namespace PelriNo.Purchase.Controllers
     using DevExpress.Xpo;
     using DevExpress.XtraEditors.Controls;
     using DevExpress.XtraEditors.Repository;
-    using PelriNo.Base.Win.Controllers;
     using PelriNo.BO.UserSetting;
     using PelriNo.Helpers;
-    using PelriNo.Main.BO;
-    using PelriNo.MessageNotifier;
     using PelriNo.Purchase.BO;
     using PelriNo.Interfaces;
-    using PelriNo.Security.Helpers;
     using PelriNo.Sys.Interfaces;
     using DevExpress.XtraGrid.Views.Grid;
     using DevExpress.Data.Filtering;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using DevExpress.ExpressApp;
 using DevExpress.Xpo;
-using DevExpress.Xpo.DB;
 using DevExpress.Data.Filtering;
 using DevExpress.Persistent.Base;
 using DevExpress.ExpressApp.Actions;

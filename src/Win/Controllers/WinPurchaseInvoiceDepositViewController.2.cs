@@ -7,7 +7,7 @@ namespace PelriNo.Purchase.Win.Controllers
     using PelriNo.Sys.Interfaces;
     using System.ComponentModel;
 
-    public class WinPurchaseInvoiceDepositViewController : PurchaseInvoiceDepositViewController
+    public partial class WinPurchaseInvoiceDepositViewController : PurchaseInvoiceDepositViewController
     {
         /// <summary>
         /// Deposit items carried over from a transferred document are saved first at the invoice
@@ -30,8 +30,9 @@ namespace PelriNo.Purchase.Win.Controllers
             else
             {
                 // Outstanding supplier deposits are offered for matching only when the transfer
-                // brought in no deposit items.
-                if (_DepositInquiry.OutstandingItems.Count > 0)
+                // brought in no deposit items and the invoice has no deposit linked yet, so the
+                // offer is not repeated.
+                if (_DepositInquiry.OutstandingItems.Count > 0 && !_DepositInquiry.InvoiceHasLinkedDeposit)
                 {
                     if (iApp.AskConfirmation("There is outstanding deposit(s) for this supplier. Do you want to match the deposit(s) for this invoice?") == ConfirmationResult.Yes)
                     {
@@ -40,30 +41,5 @@ namespace PelriNo.Purchase.Win.Controllers
                 }
             }
         }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        #region Component Designer generated code
-        /// <summary> 
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        /// <summary> 
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.components = new System.ComponentModel.Container();
-        }
-        #endregion
     }
 }

@@ -7,7 +7,7 @@ namespace PelriNo.Purchase.Win.Controllers
     using PelriNo.Sys.Interfaces;
     using System.ComponentModel;
 
-    public class WinPurchaseOrderDepositViewController : PurchaseOrderDepositViewController
+    public partial class WinPurchaseOrderDepositViewController : PurchaseOrderDepositViewController
     { 
         /// <summary>
         /// Always asks. The decision that outstanding deposits exist is left to whatever calls this
@@ -20,30 +20,5 @@ namespace PelriNo.Purchase.Win.Controllers
                 _ActionDeposit.DoExecute();
             }
         }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        #region Component Designer generated code
-        /// <summary> 
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        /// <summary> 
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.components = new System.ComponentModel.Container();
-        }
-        #endregion
     }
 }

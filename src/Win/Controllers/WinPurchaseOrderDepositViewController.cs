@@ -4,7 +4,7 @@ using PelriNo.Sys.Interfaces;
 
 namespace PelriNo.Purchase.Win.Controllers
 {
-    public class WinPurchaseOrderDepositViewController : Purchase.Controllers.PurchaseOrderDepositViewController
+    public partial class WinPurchaseOrderDepositViewController : Purchase.Controllers.PurchaseOrderDepositViewController
     {
         private System.ComponentModel.IContainer components = null;
 

@@ -4,12 +4,9 @@ namespace PelriNo.Purchase.Win.Controllers
     using System.Linq;
     using DevExpress.Data.Filtering;
     using DevExpress.ExpressApp;
-    using DevExpress.ExpressApp.Security.Strategy;
     using PelriNo.Base.Win.Helpers;
     using PelriNo.BO.Purchase;
     using PelriNo.BO.UserSetting;
-    using PelriNo.Controllers;
-    using PelriNo.Main.BO;
     using PelriNo.Purchase.Controllers;
     using PelriNo.Sys.Interfaces;
     using PelriNo.Security.BO;

@@ -6,9 +6,7 @@ namespace PelriNo.Purchase.Win.Controllers.MarkPurchasesDocumentsCloseStatus
     using DevExpress.XtraGrid.Columns;
     using DevExpress.XtraGrid.Views.Grid;
     using DevExpress.XtraGrid.Views.Base;
-    using DevExpress.XtraGrid.Views.Layout.ViewInfo;
     using PelriNo.Base.Win.Controls;
-    using PelriNo.Base.Win.Controllers;
 
     public class WinMarkPurchaseOrdersCloseStatusViewController : ViewController<ListView>
     {
