@@ -14,7 +14,6 @@ namespace PelriNo.Purchase.Controllers
     using PelriNo.BO.UserSetting;
     using PelriNo.Helpers;
     using PelriNo.Purchase.BO;
-    using PelriNo.Interfaces;
     using PelriNo.Sys.Interfaces;
     using DevExpress.XtraGrid.Views.Grid;
     using DevExpress.Data.Filtering;

@@ -1,5 +1,4 @@
 using DevExpress.ExpressApp.DC;
-using PelriNo.Base.Win.BO;
 using PelriNo.Sys;
 
 namespace PelriNo.Purchase.Win.BO

@@ -90,7 +90,7 @@ namespace SYSAVEL.ERP.Win.Forms.Purchases
 			               {
 			               	Caption = "Project",
 			               	Checked = false,
-			               	GroupName = "Other Document Filer"
+			               	GroupName = "Other Document Filter"
 			               });
 
 			LookUpField purchaserLookup = LookUpFieldHelper.GetLookUpFieldInfo(TableType.Purchaser);
@@ -99,7 +99,7 @@ namespace SYSAVEL.ERP.Win.Forms.Purchases
 			               {
 			               	Caption = "Purchaser",
 			               	Checked = false,
-			               	GroupName = "Other Document Filer"
+			               	GroupName = "Other Document Filter"
 			               });
 
 			LookUpField supplierLookup = LookUpFieldHelper.GetLookUpFieldInfo(TableType.Creditor);

@@ -1,0 +1,6 @@
+using DevExpress.ExpressApp;
+
+namespace BS.BatchNumber.Win
+{
+    public sealed class BatchNumberWinModule : ModuleBase { }
+}

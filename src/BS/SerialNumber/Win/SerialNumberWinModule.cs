@@ -1,0 +1,6 @@
+using DevExpress.ExpressApp;
+
+namespace BS.SerialNumber.Win
+{
+    public sealed class SerialNumberWinModule : ModuleBase { }
+}

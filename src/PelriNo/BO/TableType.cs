@@ -1,0 +1,11 @@
+namespace PelriNo.BO
+{
+    public enum TableType
+    {
+        Project,
+        Purchaser,
+        Creditor,
+        Area,
+        Category
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.ComponentModel;
+using DevExpress.Xpo;
+using PelriNo.BO;
+
+namespace PelriNo.Purchase.BO
+{
+    // The reject reason dialog's object: never saved, its Reason is copied onto the approval row.
+    [NonPersistent]
+    public class PRApprovalRejectReason : SysaVelBaseObject
+    {
+        public PRApprovalRejectReason(Session session) : base(session) { }
+
+        public static PRApprovalRejectReason GetInstance(Session session, Guid id, Guid approverUserId, string reason)
+            => new PRApprovalRejectReason(session) { ApprovalId = id, ApproverUserId = approverUserId, Reason = reason };
+
+        [Browsable(false)]
+        public Guid ApprovalId { get; set; }
+        [Browsable(false)]
+        public Guid ApproverUserId { get; set; }
+        public string Reason { get => Get<string>(); set => Set(value); }
+    }
+}

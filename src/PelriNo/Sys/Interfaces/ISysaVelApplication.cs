@@ -1,0 +1,19 @@
+using System;
+using DevExpress.ExpressApp;
+
+namespace PelriNo.Sys.Interfaces
+{
+    public interface ISysaVelApplication
+    {
+        ConfirmationResult AskConfirmation(string message);
+        void Resize(object template, int width, int height, bool center);
+    }
+
+    // An approval row: the approval's Id, its approver, and the reason given when rejecting.
+    public interface IBillingApprovalProcess
+    {
+        Guid Id { get; }
+        Guid ApproverUserId { get; }
+        string RejectedReason { get; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace SYSAVEL.ERP.Sys.Plugin.Base
+{
+    public enum ModuleType { Global }
+}

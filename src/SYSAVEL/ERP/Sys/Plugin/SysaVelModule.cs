@@ -1,0 +1,7 @@
+namespace SYSAVEL.ERP.Sys.Plugin
+{
+    public enum SysaVelModule
+    {
+        Purchase
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace SYSAVEL.ERP.Win
+{
+    // A modal form with the text (label "Message") and a button per answer, named and labelled after its DialogResult.
+    public class SysaVelMessageBox : Form
+    {
+        // The answers of MessageBoxButtons OK, OKCancel, AbortRetryIgnore, YesNoCancel, YesNo, RetryCancel.
+        static readonly string[] Answers = { "OK", "OK Cancel", "Abort Retry Ignore", "Yes No Cancel", "Yes No", "Retry Cancel" };
+
+        SysaVelMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton)
+        {
+            Text = caption;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterScreen;
+            MinimizeBox = MaximizeBox = ShowInTaskbar = false;
+            Label label = new Label { Name = "Message", Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Location = new Point(12, 12) };
+            Controls.Add(label);
+            string[] answers = Answers[(int)buttons].Split(' ');
+            int top = label.PreferredSize.Height + 24;
+            ClientSize = new Size(Math.Max(label.PreferredSize.Width + 24, answers.Length * 81 + 12), top + 35);
+            for (int i = 0; i < answers.Length; i++)
+            {
+                Button button = new Button { Name = answers[i], Text = answers[i], Size = new Size(75, 23), Location = new Point(ClientSize.Width - (answers.Length - i) * 81, top) };
+                button.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), answers[i]);
+                Controls.Add(button);
+                // Button1, Button2, Button3 are 0, 256, 512.
+                if (i == Math.Min((int)defaultButton >> 8, answers.Length - 1)) AcceptButton = button;
+            }
+            ActiveControl = (Control)AcceptButton;
+        }
+
+        public static DialogResult Show(string text) => Show(text, "", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
+        {
+            using (SysaVelMessageBox box = new SysaVelMessageBox(text, caption, buttons, defaultButton))
+                return box.ShowDialog();
+        }
+    }
+}
