@@ -91,10 +91,10 @@ namespace PelriNo.Purchase.Controllers
             // the row instead.
             dialogCotnroller.SaveOnAccept = false;
             dialogCotnroller.Accepting += new EventHandler<DialogControllerAcceptingEventArgs>(dialogCotnroller_Accepting);
+            dialogCotnroller.WindowTemplateChanged += dialogCotnroller_WindowTemplateChanged;
             svp.Controllers.Add(dialogCotnroller);
 
-            // The handler above that resizes the window is never attached, so the dialog keeps its
-            // default size.
+            // The handler that resizes the window runs once the dialog's window template exists.
             Application.ShowViewStrategy.ShowView(svp, new ShowViewSource(null, null));
         }
 

@@ -11,33 +11,30 @@ using DevExpress.ExpressApp.Updating;
 using DevExpress.ExpressApp.Xpo;
 using DevExpress.Xpo;
 
-namespace DevExpress.ExpressApp.Updating {
-public class ModuleUpdater { public ModuleUpdater(IObjectSpace objectSpace, Version currentDBVersion) { } }
-}
+namespace DevExpress.ExpressApp.Updating { public class ModuleUpdater { } }
 
 namespace DevExpress.ExpressApp.Security {
 public class SecurityStrategy { public static List<Type> AdditionalSecuredTypes { get; } = new List<Type>(); }
 }
 
-namespace DevExpress.ExpressApp.Win.SystemModule {
-public sealed class SystemWindowsFormsModule : ModuleBase { }
-}
+namespace DevExpress.ExpressApp.Win.SystemModule { public sealed class SystemWindowsFormsModule : ModuleBase { } }
 
 namespace DevExpress.ExpressApp {
-public class ApplicationModulesManager { internal ApplicationModulesManager(List<ModuleBase> modules) { Modules = modules; } public List<ModuleBase> Modules { get; } }
+public class ApplicationModulesManager { }
 
 public class ModuleBase : Component {
     public List<Type> RequiredModuleTypes { get; } = new List<Type>();
-    public XafApplication Application { get; internal set; }
     protected virtual IEnumerable<Type> GetRegularTypes() => Type.EmptyTypes;
     protected virtual IEnumerable<Type> GetDeclaredExportedTypes() => Type.EmptyTypes;
     protected virtual IEnumerable<Type> GetDeclaredControllerTypes() => Type.EmptyTypes;
     public virtual IEnumerable<ModuleUpdater> GetModuleUpdaters(IObjectSpace objectSpace, Version versionFromDB) => new ModuleUpdater[0];
     public virtual void Setup(ApplicationModulesManager moduleManager) { }
-    public virtual void Setup(XafApplication application) { Application = application; }
-    internal IEnumerable<Type> Regular => GetRegularTypes();
-    internal IEnumerable<Type> Exported => GetDeclaredExportedTypes();
-    internal IEnumerable<Type> Controllers => GetDeclaredControllerTypes();
+    public virtual void Setup(XafApplication application) { }
+    internal void Collect(XafApplication a) {
+        a.ControllerTypes.AddRange(GetDeclaredControllerTypes().Except(a.ControllerTypes).ToList());
+        a.ExportedTypes.AddRange(GetDeclaredExportedTypes().Except(a.ExportedTypes).ToList());
+        foreach (var t in GetRegularTypes()) foreach (var e in t.GetCustomAttributes<PropertyEditorAttribute>()) a.EditorTypes[e.Alias] = t;
+    }
 }
 
 public class ViewShortcut {
@@ -46,7 +43,7 @@ public class ViewShortcut {
     public string ObjectKey { get; }
 }
 
-public class CustomProcessShortcutEventArgs : HandledEventArgs { public CustomProcessShortcutEventArgs(ViewShortcut shortcut) { Shortcut = shortcut; } public ViewShortcut Shortcut { get; } }
+public class CustomProcessShortcutEventArgs : HandledEventArgs { internal CustomProcessShortcutEventArgs(ViewShortcut s) { Shortcut = s; } public ViewShortcut Shortcut { get; } }
 
 public enum TargetWindow { Default, NewWindow, NewModalWindow }
 
@@ -57,25 +54,23 @@ public class ShowViewParameters {
     public List<Controller> Controllers { get; } = new List<Controller>();
 }
 
-public class ShowViewSource { public ShowViewSource(Frame sourceFrame, ActionBase sourceAction) { } }
+public class ShowViewSource { public ShowViewSource(Frame sourceFrame, SimpleAction sourceAction) { } }
 
 public class ShowViewStrategyBase {
-    readonly XafApplication app;
-    internal ShowViewStrategyBase(XafApplication a) { app = a; }
     public List<Window> Windows { get; } = new List<Window>();
     // A window: the view's control, a tool strip of the active actions, OK and Cancel buttons for a dialog controller.
     public void ShowView(ShowViewParameters parameters, ShowViewSource showViewSource) {
         var v = parameters.CreatedView;
-        var w = new Window(app, v, parameters.Controllers);
-        var f = w.Template = new Form { Text = v.Caption, Width = 800, Height = 600, StartPosition = FormStartPosition.CenterScreen };
+        var w = new Window(v, parameters.Controllers);
+        var f = w.Template = new Form { Text = v.Caption, Width = 640, Height = 480, StartPosition = FormStartPosition.CenterScreen };
         v.CreateControls();
         var c = (Control)v.Control; c.Dock = DockStyle.Fill; f.Controls.Add(c);
         var ts = new ToolStrip();
-        foreach (var a in w.Controllers.Where(x => x.Active && !(x is DialogController)).SelectMany(x => x.Actions).OfType<SimpleAction>().Where(x => x.Active))
+        foreach (var a in w.Controllers.Where(x => x.Active && !(x is DialogController)).SelectMany(x => x.Actions).Where(x => x.Active))
             ts.Items.Add(new ToolStripButton(a.Caption, null, (o, e) => a.DoExecute(), a.Id));
         f.Controls.Add(ts);
-        var d = w.GetController<DialogController>();
-        if (d != null) {
+        if (w.GetController<DialogController>() is DialogController d) {
+            d.TemplateChanged();
             var p = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
             Button B(SimpleAction a) { var b = new Button { Text = a.Caption, Name = a.Id }; b.Click += (o, e) => a.DoExecute(); p.Controls.Add(b); return b; }
             f.CancelButton = B(d.CancelAction); f.AcceptButton = B(d.AcceptAction);
@@ -90,14 +85,12 @@ public class ShowViewStrategyBase {
 
 public abstract class XafApplication {
     internal readonly Store Store = new Store();
-    protected XafApplication() { ShowViewStrategy = new ShowViewStrategyBase(this); }
     public List<ModuleBase> Modules { get; } = new List<ModuleBase>();
     public List<string> NavigationItems { get; } = new List<string>();
     public List<Type> ControllerTypes { get; } = new List<Type>();
     public List<Type> ExportedTypes { get; } = new List<Type>();
     public Dictionary<string, Type> EditorTypes { get; } = new Dictionary<string, Type>();
-    public Dictionary<Type, Type> DefaultEditorTypes { get; } = new Dictionary<Type, Type>();
-    public ShowViewStrategyBase ShowViewStrategy { get; }
+    public ShowViewStrategyBase ShowViewStrategy { get; } = new ShowViewStrategyBase();
     public Window MainWindow { get; protected set; }
     public event EventHandler<CustomProcessShortcutEventArgs> CustomProcessShortcut;
 
@@ -107,20 +100,13 @@ public abstract class XafApplication {
         void Load(ModuleBase m) {
             if (all.Any(x => x.GetType() == m.GetType())) return;
             foreach (var t in m.RequiredModuleTypes) Load(Modules.Concat(all).FirstOrDefault(x => x.GetType() == t) ?? (ModuleBase)Activator.CreateInstance(t));
-            m.Application = this;
             all.Add(m);
         }
         foreach (var m in Modules.ToList()) Load(m);
         Modules.Clear(); Modules.AddRange(all);
-        var mm = new ApplicationModulesManager(all);
-        foreach (var m in all) m.Setup(mm);
+        foreach (var m in all) m.Setup(new ApplicationModulesManager());
         foreach (var m in all) m.Setup(this);
-        foreach (var m in all) {
-            ControllerTypes.AddRange(m.Controllers.Except(ControllerTypes).ToList());
-            ExportedTypes.AddRange(m.Exported.Except(ExportedTypes).ToList());
-            foreach (var t in m.Regular)
-                foreach (var a in t.GetCustomAttributes<PropertyEditorAttribute>()) { EditorTypes[a.Alias] = t; if (a.IsDefaultEditor) DefaultEditorTypes[a.PropertyType] = t; }
-        }
+        foreach (var m in all) m.Collect(this);
         NavigationItems.AddRange(ExportedTypes.Where(typeof(PersistentBase).IsAssignableFrom).Select(t => t.Name + "_ListView").Except(NavigationItems).ToList());
     }
 
@@ -137,8 +123,7 @@ public abstract class XafApplication {
         string id = shortcut.ViewId, k = shortcut.ObjectKey;
         var t = ExportedTypes.FirstOrDefault(x => id == x.Name + "_ListView" || id == x.Name + "_DetailView") ?? throw new ArgumentException("Unknown view: " + id);
         var os = CreateObjectSpace();
-        View v = id.EndsWith("_ListView") ? CreateListView(os, t, true) : (View)CreateDetailView(os, string.IsNullOrEmpty(k) ? os.CreateObject(t)
-            : os.GetObjectByKey(t, TypeDescriptor.GetConverter(t.GetProperty("Oid").PropertyType).ConvertFromString(k)), true);
+        View v = id.EndsWith("_ListView") ? CreateListView(os, t, true) : (View)CreateDetailView(os, string.IsNullOrEmpty(k) ? os.CreateObject(t) : ((XPObjectSpace)os).Session.GetObjectByKey(t, new Guid(k)), true);
         ShowViewStrategy.ShowView(new ShowViewParameters(v) { TargetWindow = TargetWindow.NewWindow }, null);
     }
 }
@@ -155,7 +140,7 @@ public class WinApplication : XafApplication {
         lb.DoubleClick += (o, e) => Go();
         lb.KeyDown += (o, e) => { if (e.KeyCode == Keys.Enter) Go(); };
         f.Controls.Add(lb);
-        MainWindow = new Window(this, null, null) { Template = f };
+        MainWindow = new Window(null, null) { Template = f };
         f.Show();
     }
     public void Start() { ShowMainWindow(); System.Windows.Forms.Application.Run(MainWindow.Template); }

@@ -12,13 +12,13 @@ public abstract class CriteriaOperator {
 
 public class OperandProperty : CriteriaOperator {
     public OperandProperty(string propertyName) { PropertyName = propertyName; }
-    public string PropertyName { get; set; }
+    public string PropertyName { get; }
     internal override object Eval(object o) { foreach (var p in PropertyName.Split('.')) o = o?.GetType().GetProperty(p)?.GetValue(o); return o; }
 }
 
 public class OperandValue : CriteriaOperator {
     public OperandValue(object value) { Value = value; }
-    public object Value { get; set; }
+    public object Value { get; }
     internal override object Eval(object o) => Value;
 }
 
@@ -28,26 +28,16 @@ public class BinaryOperator : CriteriaOperator {
     public BinaryOperator(CriteriaOperator left, CriteriaOperator right, BinaryOperatorType type) { LeftOperand = left; RightOperand = right; OperatorType = type; }
     public BinaryOperator(string propertyName, object value, BinaryOperatorType type) : this(new OperandProperty(propertyName), new OperandValue(value), type) { }
     public BinaryOperator(string propertyName, object value) : this(propertyName, value, BinaryOperatorType.Equal) { }
-    public CriteriaOperator LeftOperand { get; set; }
-    public CriteriaOperator RightOperand { get; set; }
-    public BinaryOperatorType OperatorType { get; set; }
+    public CriteriaOperator LeftOperand { get; }
+    public CriteriaOperator RightOperand { get; }
+    public BinaryOperatorType OperatorType { get; }
     static object N(object v) => v is Enum ? Convert.ToInt64(v) : v is PersistentBase ? Session.Key(v) : v;
     // Compares by Equals, or IComparable once the right value is converted to the left one's type.
     internal override object Eval(object o) {
         object a = N(LeftOperand.Eval(o)), b = N(RightOperand.Eval(o));
-        int? c = a == null || b == null ? (a == b ? 0 : (int?)null) : null;
-        if (a != null && b != null) {
-            if (a.GetType() != b.GetType() && a is IConvertible && b is IConvertible) try { b = Convert.ChangeType(b, a.GetType()); } catch (Exception) { }
-            c = Equals(a, b) ? 0 : a is IComparable x && a.GetType() == b.GetType() ? x.CompareTo(b) : (int?)null;
-        }
-        switch (OperatorType) {
-            case BinaryOperatorType.Equal: return c == 0;
-            case BinaryOperatorType.NotEqual: return c != 0;
-            case BinaryOperatorType.Greater: return c > 0;
-            case BinaryOperatorType.Less: return c < 0;
-            case BinaryOperatorType.LessOrEqual: return c <= 0;
-            default: return c >= 0;
-        }
+        if (a is IConvertible && b is IConvertible && a.GetType() != b.GetType()) try { b = Convert.ChangeType(b, a.GetType()); } catch (Exception) { }
+        int? c = Equals(a, b) ? 0 : a is IComparable x && a.GetType() == b?.GetType() ? x.CompareTo(b) : (int?)null;
+        return new[] { c == 0, c != 0, c > 0, c < 0, c <= 0, c >= 0 }[(int)OperatorType];
     }
 }
 
@@ -55,9 +45,8 @@ public enum GroupOperatorType { And, Or }
 
 public class GroupOperator : CriteriaOperator {
     public GroupOperator(GroupOperatorType type, params CriteriaOperator[] operands) { OperatorType = type; Operands = operands.Where(x => !ReferenceEquals(x, null)).ToList(); }
-    public GroupOperator(params CriteriaOperator[] operands) : this(GroupOperatorType.And, operands) { }
     public List<CriteriaOperator> Operands { get; }
-    public GroupOperatorType OperatorType { get; set; }
+    public GroupOperatorType OperatorType { get; }
     internal override object Eval(object o) => OperatorType == GroupOperatorType.And ? Operands.All(x => Fit(x, o)) : Operands.Any(x => Fit(x, o));
 }
 }

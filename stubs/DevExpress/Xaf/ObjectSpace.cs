@@ -6,34 +6,38 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using DevExpress.Data.Filtering;
-using DevExpress.ExpressApp.DC;
 using DevExpress.Xpo;
 
 namespace DevExpress.ExpressApp.DC {
 public sealed class DomainComponentAttribute : Attribute { }
 public interface IMemberInfo { string Name { get; } Type MemberType { get; } object GetValue(object obj); void SetValue(object obj, object value); }
-public interface ITypeInfo { Type Type { get; } IEnumerable<IMemberInfo> Members { get; } IMemberInfo FindMember(string name); }
+public interface ITypeInfo { Type Type { get; } IMemberInfo FindMember(string name); }
 
 class XMember : IMemberInfo {
     internal readonly PropertyInfo P;
     internal XMember(PropertyInfo p) { P = p; }
     public string Name => P.Name;
     public Type MemberType => P.PropertyType;
+    internal Type U => Nullable.GetUnderlyingType(MemberType) ?? MemberType;
     public object GetValue(object obj) => P.GetValue(obj);
     public void SetValue(object obj, object value) { if (P.CanWrite) P.SetValue(obj, value); }
     // Shown in views: the object type's own members, not the host's base members nor hidden ones.
-    internal bool Visible => P.DeclaringType.Assembly != typeof(XMember).Assembly && P.GetCustomAttribute<BrowsableAttribute>()?.Browsable != false && P.PropertyType != typeof(IObjectSpace);
-    internal Type Elem => P.PropertyType == typeof(string) ? null : P.PropertyType.GetInterfaces().Concat(new[] { P.PropertyType })
-        .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>)).Select(i => i.GetGenericArguments()[0]).FirstOrDefault();
+    internal bool Visible => P.DeclaringType.Assembly != typeof(XMember).Assembly && P.GetCustomAttribute<BrowsableAttribute>()?.Browsable != false && MemberType != typeof(IObjectSpace);
+    internal Type Elem => MemberType == typeof(string) ? null : MemberType.GetInterfaces().Append(MemberType)
+        .FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0];
 }
 
 class XType : ITypeInfo {
     static readonly Dictionary<Type, XType> all = new Dictionary<Type, XType>();
     internal static XType Get(Type t) => all.TryGetValue(t, out var i) ? i : all[t] = new XType(t);
     internal readonly List<XMember> M;
-    XType(Type t) { Type = t; M = t.GetProperties().Where(p => p.GetIndexParameters().Length == 0).GroupBy(p => p.Name).Select(g => new XMember(g.First())).ToList(); }
+    internal readonly PropertyInfo[] Pm;
+    XType(Type t) {
+        Type = t;
+        M = t.GetProperties().Where(p => p.GetIndexParameters().Length == 0).GroupBy(p => p.Name).Select(g => new XMember(g.First())).ToList();
+        Pm = M.Select(m => m.P).Where(p => Session.IsColl(p.PropertyType) || p.GetSetMethod() != null).OrderBy(p => p.Name != "Oid").ToArray();
+    }
     public Type Type { get; }
-    public IEnumerable<IMemberInfo> Members => M;
     public IMemberInfo FindMember(string name) => M.FirstOrDefault(m => m.Name == name);
 }
 }
@@ -51,22 +55,19 @@ public class ObjectChangedEventArgs : EventArgs {
 }
 
 public interface IObjectSpace {
-    IList<T> GetObjects<T>();
-    IList<T> GetObjects<T>(CriteriaOperator criteria);
+    IList<T> GetObjects<T>(CriteriaOperator criteria = null);
     IList GetObjects(Type type, CriteriaOperator criteria);
     T GetObjectByKey<T>(object key);
-    object GetObjectByKey(Type type, object key);
     T FindObject<T>(CriteriaOperator criteria);
     T CreateObject<T>();
     object CreateObject(Type type);
     T GetObject<T>(T obj);
     void CommitChanges();
     void Refresh();
-    void Rollback();
     bool IsNewObject(object obj);
     bool IsModified { get; }
     event EventHandler<ObjectChangedEventArgs> ObjectChanged;
-    event EventHandler Committed, Reloaded;
+    event EventHandler Reloaded;
 }
 }
 
@@ -75,25 +76,20 @@ public class XPObjectSpace : IObjectSpace {
     internal XPObjectSpace(Session session) { Session = session; session.Changed += (o, n, a, b) => ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(o, n, a, b)); }
     public Session Session { get; }
     public event EventHandler<ObjectChangedEventArgs> ObjectChanged;
-    public event EventHandler Committed, Reloaded;
-    public IList<T> GetObjects<T>() => GetObjects<T>(null);
-    public IList<T> GetObjects<T>(CriteriaOperator criteria) => new XPCollection<T>(Session, criteria);
+    public event EventHandler Reloaded;
+    public IList<T> GetObjects<T>(CriteriaOperator criteria = null) => new XPCollection<T>(Session, criteria);
     public IList GetObjects(Type type, CriteriaOperator criteria) => (IList)Activator.CreateInstance(typeof(XPCollection<>).MakeGenericType(type), Session, criteria);
     public T GetObjectByKey<T>(object key) => Session.GetObjectByKey<T>(key);
-    public object GetObjectByKey(Type type, object key) => Session.GetObjectByKey(type, key);
     public T FindObject<T>(CriteriaOperator criteria) => Session.FindObject<T>(criteria);
     public T CreateObject<T>() => (T)CreateObject(typeof(T));
-    // A non-persistent object gets this object space through IObjectSpaceLink.
     public object CreateObject(Type type) {
-        if (typeof(PersistentBase).IsAssignableFrom(type)) return Activator.CreateInstance(type, Session);
-        var o = Activator.CreateInstance(type);
-        if (o is IObjectSpaceLink l) l.ObjectSpace = this;
+        var o = typeof(PersistentBase).IsAssignableFrom(type) ? Activator.CreateInstance(type, Session) : Activator.CreateInstance(type);
+        View.Link(o, this);
         return o;
     }
     public T GetObject<T>(T obj) => obj is PersistentBase p && p.Session != Session ? (T)Session.GetObjectByKey(obj.GetType(), Session.Key(p)) : obj;
-    public void CommitChanges() { Session.Commit(); Committed?.Invoke(this, EventArgs.Empty); }
+    public void CommitChanges() => Session.Commit();
     public void Refresh() { Session.Refresh(); Reloaded?.Invoke(this, EventArgs.Empty); }
-    public void Rollback() => Refresh();
     public bool IsNewObject(object obj) => obj is PersistentBase p && Session.New.Contains(p);
     public bool IsModified => Session.New.Count + Session.Dirty.Count > 0;
 }

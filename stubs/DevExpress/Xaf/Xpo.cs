@@ -6,12 +6,12 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using DevExpress.Data.Filtering;
+using DevExpress.ExpressApp.DC;
+using DevExpress.Persistent.BaseImpl;
 
 namespace DevExpress.Xpo {
 public sealed class AssociationAttribute : Attribute { public AssociationAttribute(string name) { Name = name; } public string Name { get; } }
 public sealed class NonPersistentAttribute : Attribute { }
-public sealed class PersistentAttribute : Attribute { }
-public sealed class SizeAttribute : Attribute { public const int Unlimited = -1; public SizeAttribute(int size) { } }
 
 // Snapshots of persistent member values by key: references as keys, collections as key lists.
 class Store : Dictionary<object, (Type T, Dictionary<string, object> V)> { }
@@ -24,16 +24,13 @@ public class Session {
     internal event Action<object, string, object, object> Changed;
     internal Session(Store s) { S = s; }
 
-    static readonly Dictionary<Type, PropertyInfo[]> pm = new Dictionary<Type, PropertyInfo[]>();
     internal static bool IsColl(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(XPCollection<>);
-    internal static PropertyInfo[] Members(Type t) => pm.TryGetValue(t, out var r) ? r : pm[t] = t.GetProperties().Where(p => p.GetIndexParameters().Length == 0
-        && p.DeclaringType != typeof(PersistentBase) && !p.IsDefined(typeof(NonPersistentAttribute), true)
-        && (IsColl(p.PropertyType) || p.GetSetMethod(p.IsDefined(typeof(PersistentAttribute), true)) != null)).OrderBy(p => p.Name != "Oid").ToArray();
-    internal static object Key(object o) => o?.GetType().GetProperty("Oid")?.GetValue(o);
+    internal static PropertyInfo[] Members(Type t) => XType.Get(t).Pm;
+    internal static object Key(object o) => (o as BaseObject)?.Oid;
     static string An(PropertyInfo p) => p?.GetCustomAttribute<AssociationAttribute>()?.Name;
     internal static PropertyInfo Partner(Type other, PropertyInfo p) { var a = An(p); return a == null ? null : Members(other).FirstOrDefault(q => An(q) == a); }
 
-    internal void Add(PersistentBase o) { New.Add(o); var k = Key(o); if (k != null) Map[k] = o; }
+    internal void Add(PersistentBase o) { New.Add(o); Map[Key(o)] = o; }
     // A changed reference also moves the object between the old and new owners' associated collections.
     internal void Change(PersistentBase o, string n, object a, object b) {
         if (L > 0) return;
@@ -48,29 +45,23 @@ public class Session {
     public T GetObjectByKey<T>(object key) => (T)GetObjectByKey(typeof(T), key);
     public object GetObjectByKey(Type t, object key) {
         if (key == null) return null;
-        if (!Map.TryGetValue(key, out var o) && S.TryGetValue(key, out var r)) o = Load(key, r);
-        return t.IsInstanceOfType(o) ? o : null;
+        if (!Map.ContainsKey(key) && S.TryGetValue(key, out var r)) Read(key, r);
+        return Map.TryGetValue(key, out var o) && t.IsInstanceOfType(o) ? o : null;
     }
     public T FindObject<T>(CriteriaOperator criteria) => (T)Get(typeof(T), criteria).FirstOrDefault();
-    internal List<object> Get(Type t, CriteriaOperator c) {
-        var r = S.ToList().Where(e => t.IsAssignableFrom(e.Value.T)).Select(e => Map.TryGetValue(e.Key, out var o) ? o : Load(e.Key, e.Value)).ToList();
-        r.AddRange(New.Where(o => t.IsInstanceOfType(o) && !r.Contains(o)));
-        return r.Where(o => CriteriaOperator.Fit(c, o)).Cast<object>().ToList();
-    }
-    PersistentBase Load(object key, (Type T, Dictionary<string, object> V) r) {
-        L++;
-        try { var o = (PersistentBase)Activator.CreateInstance(r.T, this); Map[key] = o; Read(o, r.V); return o; } finally { L--; }
-    }
-    void Read(PersistentBase o, Dictionary<string, object> v) {
+    internal List<object> Get(Type t, CriteriaOperator c) => S.Keys.Where(k => t.IsAssignableFrom(S[k].T)).ToList().Select(k => GetObjectByKey(t, k))
+        .Concat(New.Where(t.IsInstanceOfType)).Distinct().Where(o => CriteriaOperator.Fit(c, o)).ToList();
+    void Read(object k, (Type T, Dictionary<string, object> V) r) {
         L++;
         try {
-            foreach (var p in Members(o.GetType()))
-                if (!v.TryGetValue(p.Name, out var x)) { }
+            var o = Map.TryGetValue(k, out var x) ? x : Map[k] = (PersistentBase)Activator.CreateInstance(r.T, this);
+            foreach (var p in Members(r.T))
+                if (!r.V.TryGetValue(p.Name, out var v)) { }
                 else if (IsColl(p.PropertyType)) {
                     var c = (IList)p.GetValue(o); c.Clear();
-                    foreach (var e in ((List<object>)x).Select(k => GetObjectByKey(p.PropertyType.GetGenericArguments()[0], k)).Where(e => e != null)) c.Add(e);
+                    foreach (var e in ((List<object>)v).Select(i => GetObjectByKey(typeof(object), i)).Where(e => e != null)) c.Add(e);
                 }
-                else p.SetValue(o, typeof(PersistentBase).IsAssignableFrom(p.PropertyType) ? GetObjectByKey(p.PropertyType, x) : x);
+                else p.SetValue(o, typeof(PersistentBase).IsAssignableFrom(p.PropertyType) ? GetObjectByKey(p.PropertyType, v) : v);
         } finally { L--; }
     }
     internal void Commit() {
@@ -83,7 +74,7 @@ public class Session {
     }
     internal void Refresh() {
         New.Clear(); Dirty.Clear();
-        foreach (var e in Map.ToList()) if (S.TryGetValue(e.Key, out var r)) Read(e.Value, r.V); else Map.Remove(e.Key);
+        foreach (var k in Map.Keys.ToList()) if (S.TryGetValue(k, out var r)) Read(k, r); else Map.Remove(k);
     }
 }
 
@@ -91,30 +82,22 @@ public abstract class PersistentBase : INotifyPropertyChanged {
     readonly Dictionary<string, object> cols = new Dictionary<string, object>();
     protected PersistentBase(Session session) { Session = session; if (session.L == 0) { session.Add(this); AfterConstruction(); } }
     public Session Session { get; }
-    protected bool IsLoading => Session.L > 0;
     public virtual void AfterConstruction() { }
     public event PropertyChangedEventHandler PropertyChanged;
-    protected void OnChanged(string propertyName, object oldValue, object newValue) {
-        Session.Change(this, propertyName, oldValue, newValue);
-        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-    }
     protected bool SetPropertyValue<T>(string propertyName, ref T propertyValueHolder, T newValue) {
         if (Equals(propertyValueHolder, newValue)) return false;
         var old = propertyValueHolder; propertyValueHolder = newValue;
-        OnChanged(propertyName, old, newValue);
+        Session.Change(this, propertyName, old, newValue);
+        PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         return true;
     }
     protected XPCollection<T> GetCollection<T>(string propertyName) =>
         (XPCollection<T>)(cols.TryGetValue(propertyName, out var c) ? c : cols[propertyName] = new XPCollection<T>(Session, this, propertyName));
 }
 
-public abstract class XPBaseObject : PersistentBase { protected XPBaseObject(Session session) : base(session) { } }
-public abstract class XPCustomObject : XPBaseObject { protected XPCustomObject(Session session) : base(session) { } }
-
 // A member collection marks its owner changed and sets the associated reference of the objects added or removed.
 public class XPCollection<T> : BindingList<T> {
     readonly PersistentBase own; readonly PropertyInfo mem;
-    public XPCollection(Session session) : this(session, null) { }
     public XPCollection(Session session, CriteriaOperator criteria) { Session = session; foreach (var o in session.Get(typeof(T), criteria)) Items.Add((T)o); }
     internal XPCollection(Session session, PersistentBase owner, string member) { Session = session; own = owner; mem = owner.GetType().GetProperty(member); }
     public Session Session { get; }
@@ -130,7 +113,7 @@ public class XPCollection<T> : BindingList<T> {
 }
 
 namespace DevExpress.Persistent.BaseImpl {
-public class BaseObject : DevExpress.Xpo.XPCustomObject {
+public class BaseObject : DevExpress.Xpo.PersistentBase {
     Guid oid = Guid.NewGuid();
     public BaseObject(DevExpress.Xpo.Session session) : base(session) { }
     public Guid Oid { get => oid; set => SetPropertyValue(nameof(Oid), ref oid, value); }
