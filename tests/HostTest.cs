@@ -27,6 +27,8 @@ namespace Tests
             App = new SysaVelWinApplication();
             App.Modules.Add(new PurchaseWinModule());
             App.Setup();
+            Messages.Clear();
+            _answers.Clear();
             _timer = new Timer { Interval = 50 };
             _timer.Tick += (s, e) => AnswerModal();
             _timer.Start();
