@@ -29,6 +29,7 @@ namespace Tests
             App.Setup();
             Messages.Clear();
             _answers.Clear();
+            _answered.Clear();
             _timer = new Timer { Interval = 50 };
             _timer.Tick += (s, e) => AnswerModal();
             _timer.Start();
