@@ -14,7 +14,7 @@ namespace Tests
         Creditors sup;
 
         [SetUp]
-        public void Data() { os = App.CreateObjectSpace(); sup = os.CreateObject<Creditors>(); }
+        public void Data() { shown = 0; os = App.CreateObjectSpace(); sup = os.CreateObject<Creditors>(); }
 
         object New(Type t, params object[] nv)
         {
