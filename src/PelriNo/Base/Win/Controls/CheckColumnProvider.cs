@@ -2,14 +2,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
 namespace PelriNo.Base.Win.Controls
 {
     /// <summary>
-    /// Makes a boolean column a check box column, with a check box in its header that ticks every
-    /// row, or clears them all when all are ticked.
+    /// A check box column whose header check box ticks every row, or clears all when all are ticked.
     /// </summary>
     public class CheckColumnProvider
     {
@@ -18,27 +16,18 @@ namespace PelriNo.Base.Win.Controls
 
         public void SetCheckBoxColumn(GridView view, GridColumn column)
         {
-            SetCheckBoxColumn(view, column, null, true);
-        }
-
-        internal void SetCheckBoxColumn(GridView view, GridColumn column, RepositoryItemCheckEdit checkEdit, bool allowCellCheck)
-        {
             _view = view;
             _column = column;
-            column.OptionsColumn.AllowEdit = allowCellCheck;
-            column.ColumnEdit = checkEdit ?? new RepositoryItemCheckEdit();
+            column.OptionsColumn.AllowEdit = true;
+            column.ColumnEdit = new RepositoryItemCheckEdit();
             view.CustomDrawColumnHeader += view_CustomDrawColumnHeader;
             view.MouseDown += view_MouseDown;
-            view.CellValueChanged += (o, e) => view.GridControl.Invalidate(true);
         }
 
         private bool AllChecked()
         {
             for (int i = 0; i < _view.RowCount; i++)
-            {
-                if (!(_view.GetRowCellValue(i, _column) is true))
-                    return false;
-            }
+                if (!(_view.GetRowCellValue(i, _column) is true)) return false;
             return _view.RowCount > 0;
         }
 
@@ -46,7 +35,7 @@ namespace PelriNo.Base.Win.Controls
         {
             if (e.Column != _column) return;
             e.DefaultDraw();
-            Rectangle box = new Rectangle(e.Bounds.Right - 18, e.Bounds.Y + (e.Bounds.Height - 13) / 2, 13, 13);
+            var box = new Rectangle(e.Bounds.Right - 18, e.Bounds.Y + (e.Bounds.Height - 13) / 2, 13, 13);
             ControlPaint.DrawCheckBox(e.Graphics, box, AllChecked() ? ButtonState.Checked : ButtonState.Normal);
             e.Handled = true;
         }
@@ -55,7 +44,6 @@ namespace PelriNo.Base.Win.Controls
         {
             var hit = _view.CalcHitInfo(e.Location);
             if (e.Button != MouseButtons.Left || !hit.InColumn || hit.Column != _column) return;
-
             bool value = !AllChecked();
             for (int i = 0; i < _view.RowCount; i++)
                 _view.SetRowCellValue(i, _column, value);

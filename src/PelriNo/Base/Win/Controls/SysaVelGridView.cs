@@ -5,23 +5,22 @@ using DevExpress.XtraGrid.Views.Grid;
 namespace PelriNo.Base.Win.Controls
 {
     /// <summary>
-    /// The ERP's grid view. The layout settings are only kept: nothing here saves or restores a layout.
+    /// The ERP's grid view; its layout settings are only kept.
     /// </summary>
     public class SysaVelGridView : GridView
     {
         public bool AllowEditColumnCaption { get; set; }
-
         public bool AutoSaveAndRestoreLayout { get; set; }
-
         public string LayoutName { get; set; }
 
         /// <summary>
-        /// The header check box of CheckColumnProvider; a null checkEdit gives the column a new one, and
-        /// allowCellCheck keeps its cells tickable though the view is not editable.
+        /// CheckColumnProvider's header check box; allowCellCheck keeps cells tickable in a view not editable.
         /// </summary>
         public void SetCheckBoxHeader(GridColumn column, RepositoryItemCheckEdit checkEdit, bool allowCellCheck)
         {
-            new CheckColumnProvider().SetCheckBoxColumn(this, column, checkEdit, allowCellCheck);
+            new CheckColumnProvider().SetCheckBoxColumn(this, column);
+            column.OptionsColumn.AllowEdit = allowCellCheck;
+            if (checkEdit != null) column.ColumnEdit = checkEdit;
         }
     }
 }
