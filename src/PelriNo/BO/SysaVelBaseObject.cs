@@ -5,8 +5,7 @@ using DevExpress.Xpo;
 
 namespace PelriNo.BO
 {
-    // The ERP's business objects keep their values by member name. Set stores the value before
-    // SetPropertyValue reports the change, so change handlers read the new value.
+    // Set stores the value before SetPropertyValue reports the change, so handlers read the new value.
     public abstract class SysaVelBaseObject : BaseObject
     {
         readonly Dictionary<string, object> _Values = new Dictionary<string, object>();
@@ -21,5 +20,7 @@ namespace PelriNo.BO
             _Values[name] = value;
             SetPropertyValue(name, ref old, value);
         }
+
+        protected XPCollection<T> Items<T>([CallerMemberName] string name = null) => GetCollection<T>(name);
     }
 }

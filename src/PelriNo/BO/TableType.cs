@@ -1,11 +1,4 @@
 namespace PelriNo.BO
 {
-    public enum TableType
-    {
-        Project,
-        Purchaser,
-        Creditor,
-        Area,
-        Category
-    }
+    public enum TableType { Project, Purchaser, Creditor, Area, Category }
 }

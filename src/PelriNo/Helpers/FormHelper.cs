@@ -1,3 +1,4 @@
+using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
 using PelriNo.BO.Purchase;
@@ -7,27 +8,19 @@ namespace PelriNo.Helpers
 {
     public static class FormHelper
     {
-        // Shows the detail view of the PR, PO or GRN with the code in a new window.
         public static void OpenInventoryDocument(string docType, string docCode)
         {
-            if (string.IsNullOrEmpty(docCode)) return;
-            XafApplication application = SysaVelWinApplication.Instance;
-            IObjectSpace os = application.CreateObjectSpace();
-            object document;
-            switch (docType)
-            {
-                case "PR": document = os.FindObject<PurchaseRequisitions>(new BinaryOperator("PurchaseRequisitionCode", docCode)); break;
-                case "PO": document = os.FindObject<PurchaseOrders>(new BinaryOperator("PurchaseOrderCode", docCode)); break;
-                case "GRN": document = os.FindObject<GoodsReceivedNotes>(new BinaryOperator("GoodsReceivedNoteCode", docCode)); break;
-                default: return;
-            }
-            if (document == null)
-            {
-                SysaVelMessageBox.Show(docType + " " + docCode + " not found!");
+            var type = docType == "PR" ? typeof(PurchaseRequisitions) : docType == "PO" ? typeof(PurchaseOrders) : docType == "GRN" ? typeof(GoodsReceivedNotes) : null;
+            if (type == null || string.IsNullOrEmpty(docCode))
                 return;
-            }
-            ShowViewParameters parameters = new ShowViewParameters { CreatedView = application.CreateDetailView(os, document, true), TargetWindow = TargetWindow.NewWindow };
-            application.ShowViewStrategy.ShowView(parameters, new ShowViewSource(application.MainWindow, null));
+            XafApplication app = SysaVelWinApplication.Instance;
+            IObjectSpace os = app.CreateObjectSpace();
+            // PurchaseOrders' code is PurchaseOrderCode, and so on.
+            object document = os.GetObjects(type, new BinaryOperator(type.Name.TrimEnd('s') + "Code", docCode)).Cast<object>().FirstOrDefault();
+            if (document == null)
+                SysaVelMessageBox.Show(docType + " " + docCode + " not found!");
+            else
+                app.ShowViewStrategy.ShowView(new ShowViewParameters(app.CreateDetailView(os, document, true)) { TargetWindow = TargetWindow.NewWindow }, new ShowViewSource(app.MainWindow, null));
         }
     }
 }

@@ -1,27 +1,23 @@
-using System;
 using PelriNo.BO;
 using PelriNo.Common.Filtering;
 
 namespace PelriNo.Helpers
 {
-    // A new LookUpField per call, so callers may change their copy. Each takes the row's Id and lists its code.
+    // A new LookUpField per call: callers change their copy.
     public static class LookUpFieldHelper
     {
-        public static LookUpField GetLookUpFieldInfo(TableType tableType)
+        // By TableType.
+        static readonly string[] Sources = { "ProjectCode, Description From Projects", "StaffCode, Name From Purchasers", "CompanyCode, CompanyName From VW_Creditors",
+            "AreaCode, Description, IsActive, AreaType From Areas", "CategoryCode, Description From Categories" };
+
+        public static LookUpField GetLookUpFieldInfo(TableType tableType) => Create(Sources[(int)tableType]);
+
+        public static LookUpField APControlAccountLookUp => Create("GLAccountCode, Description From GLAccounts Where AccountType = 'APControl'");
+
+        static LookUpField Create(string source)
         {
-            switch (tableType)
-            {
-                case TableType.Project: return Create("ProjectCode, Description From Projects", "ProjectCode");
-                case TableType.Purchaser: return Create("StaffCode, Name From Purchasers", "StaffCode");
-                case TableType.Creditor: return Create("CompanyCode, CompanyName From VW_Creditors", "CompanyCode");
-                case TableType.Area: return Create("AreaCode, Description, IsActive, AreaType From Areas", "AreaCode");
-                case TableType.Category: return Create("CategoryCode, Description From Categories", "CategoryCode");
-            }
-            throw new ArgumentOutOfRangeException("tableType");
+            string code = source.Remove(source.IndexOf(','));
+            return new LookUpField("Id", code, code) { LookupSql = "Select Id, " + source };
         }
-
-        public static LookUpField APControlAccountLookUp => Create("GLAccountCode, Description From GLAccounts Where AccountType = 'APControl'", "GLAccountCode");
-
-        static LookUpField Create(string columnsAndTable, string code) => new LookUpField("Id", code, code) { LookupSql = "Select Id, " + columnsAndTable };
     }
 }

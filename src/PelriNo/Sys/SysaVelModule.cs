@@ -1,4 +1,3 @@
-using System;
 using SYSAVEL.ERP.Sys.Plugin.Base;
 
 namespace PelriNo.Sys
@@ -7,12 +6,9 @@ namespace PelriNo.Sys
 
     public enum ModuleValue2 { LandingCost }
 
-    // PelriNoWinModule makes each marked type a navigation item.
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class SysaVelModuleAttribute : Attribute
+    public sealed class SysaVelModuleAttribute : System.Attribute
     {
-        public SysaVelModuleAttribute(ModuleValue module) { Module = module; }
-        public ModuleValue Module { get; }
+        public SysaVelModuleAttribute(ModuleValue module) { }
     }
 
     public static class SysaVelModuleHelper

@@ -6,7 +6,6 @@ using PelriNo.BO.Purchase;
 
 namespace PelriNo.Purchase.Win.BO
 {
-    // The close-status screen: the documents of its object space in three lists, IsClosed ticked there.
     [DomainComponent]
     public class MarkPurchasesDocumentsCloseStatus : IObjectSpaceLink
     {

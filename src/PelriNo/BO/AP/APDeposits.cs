@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using DevExpress.ExpressApp;
+using DevExpress.ExpressApp.DC;
 using DevExpress.Xpo;
 using PelriNo.BO.Purchase;
 
 namespace PelriNo.BO.AP
 {
-    // The supplier of purchase documents and deposits.
     public class Creditors : SysaVelBaseObject
     {
         public Creditors(Session session) : base(session) { }
@@ -12,7 +16,6 @@ namespace PelriNo.BO.AP
         public string CompanyName { get => Get<string>(); set => Set(value); }
     }
 
-    // A deposit paid to a supplier; LinkedAmount is the part already linked to purchase documents.
     public class APDeposits : SysaVelBaseObject
     {
         public APDeposits(Session session) : base(session) { }
@@ -24,7 +27,6 @@ namespace PelriNo.BO.AP
         public decimal OutstandingAmount => Amount - LinkedAmount;
     }
 
-    // A deposit on one purchase document; LocalAmount is Amount in local currency.
     public class APDepositItems : SysaVelBaseObject
     {
         public APDepositItems(Session session) : base(session) { }
@@ -40,5 +42,37 @@ namespace PelriNo.BO.AP
         public CashPurchases CashPurchase { get => Get<CashPurchases>(); set => Set(value); }
         [Association("PurchaseInvoices-DepositItems")]
         public PurchaseInvoices PurchaseInvoice { get => Get<PurchaseInvoices>(); set => Set(value); }
+    }
+
+    [DomainComponent]
+    public class APDepositInquiry
+    {
+        readonly IObjectSpace _ObjectSpace;
+        readonly IPurchaseDocument _Document;
+        List<APDepositInquiryItem> _OutstandingItems;
+
+        public APDepositInquiry(IObjectSpace objectSpace, IPurchaseDocument document)
+        {
+            _ObjectSpace = objectSpace;
+            _Document = document;
+            Supplier = document.Supplier ?? document.Source?.Supplier;
+        }
+
+        public Creditors Supplier { get; }
+        public List<APDepositItems> GetDepositItems() => _Document.Source?.DepositItems?.ToList() ?? new List<APDepositItems>();
+        public List<APDepositInquiryItem> OutstandingItems => _OutstandingItems ?? (_OutstandingItems = _ObjectSpace.GetObjects<APDeposits>()
+            .Where(o => Supplier != null && o.Supplier == Supplier && o.OutstandingAmount > 0).Select(o => new APDepositInquiryItem { Deposit = o }).ToList());
+        [Browsable(false)]
+        public bool InvoiceHasLinkedDeposit => _Document.DepositItems?.Count > 0;
+    }
+
+    [DomainComponent]
+    public class APDepositInquiryItem
+    {
+        public bool IsSelected { get; set; }
+        public string DepositCode => Deposit.DepositCode;
+        public decimal OutstandingAmount => Deposit.OutstandingAmount;
+        [Browsable(false)]
+        public APDeposits Deposit { get; set; }
     }
 }

@@ -5,7 +5,6 @@ using DevExpress.Xpo;
 
 namespace PelriNo.BO.Maint
 {
-    // A named system setting.
     public class SystemData : SysaVelBaseObject
     {
         public SystemData(Session session) : base(session) { }
@@ -13,13 +12,12 @@ namespace PelriNo.BO.Maint
         public string Name { get => Get<string>(); set => Set(value); }
         public string Value { get => Get<string>(); set => Set(value); }
 
-        // The setting's value converted to T; the default when it is missing or does not convert.
         public static T GetSystemData<T>(Session session, string name, T defaultValue)
         {
-            SystemData data = session.FindObject<SystemData>(new BinaryOperator("Name", name));
+            string value = session.FindObject<SystemData>(new BinaryOperator("Name", name))?.Value;
             try
             {
-                return string.IsNullOrEmpty(data?.Value) ? defaultValue : (T)Convert.ChangeType(data.Value, typeof(T), CultureInfo.InvariantCulture);
+                return string.IsNullOrEmpty(value) ? defaultValue : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
             }
             catch (SystemException)
             {

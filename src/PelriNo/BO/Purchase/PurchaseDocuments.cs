@@ -4,7 +4,7 @@ using PelriNo.BO.AP;
 
 namespace PelriNo.BO.Purchase
 {
-    // What the deposit controllers read of a purchase document; Source is the document it was transferred from.
+    // Source: the document this one was transferred from.
     public interface IPurchaseDocument
     {
         Creditors Supplier { get; }
@@ -22,7 +22,7 @@ namespace PelriNo.BO.Purchase
         public PurchaseRequisitions PurchaseRequisition { get => Get<PurchaseRequisitions>(); set => Set(value); }
         public bool IsClosed { get => Get<bool>(); set => Set(value); }
         [Association("PurchaseOrders-DepositItems")]
-        public XPCollection<APDepositItems> DepositItems => GetCollection<APDepositItems>("DepositItems");
+        public XPCollection<APDepositItems> DepositItems => Items<APDepositItems>();
         IPurchaseDocument IPurchaseDocument.Source => PurchaseRequisition;
     }
 
@@ -36,7 +36,7 @@ namespace PelriNo.BO.Purchase
         public PurchaseOrders PurchaseOrder { get => Get<PurchaseOrders>(); set => Set(value); }
         public bool IsClosed { get => Get<bool>(); set => Set(value); }
         [Association("GoodsReceivedNotes-DepositItems")]
-        public XPCollection<APDepositItems> DepositItems => GetCollection<APDepositItems>("DepositItems");
+        public XPCollection<APDepositItems> DepositItems => Items<APDepositItems>();
         IPurchaseDocument IPurchaseDocument.Source => PurchaseOrder;
     }
 
@@ -51,7 +51,7 @@ namespace PelriNo.BO.Purchase
         public PurchaseOrders PurchaseOrder { get => Get<PurchaseOrders>(); set => Set(value); }
         public decimal CurrencyRate { get => Get<decimal>(); set => Set(value); }
         [Association("CashPurchases-DepositItems")]
-        public XPCollection<APDepositItems> DepositItems => GetCollection<APDepositItems>("DepositItems");
+        public XPCollection<APDepositItems> DepositItems => Items<APDepositItems>();
         IPurchaseDocument IPurchaseDocument.Source => PurchaseOrder;
     }
 
@@ -66,7 +66,7 @@ namespace PelriNo.BO.Purchase
         public GoodsReceivedNotes GoodsReceivedNote { get => Get<GoodsReceivedNotes>(); set => Set(value); }
         public decimal CurrencyRate { get => Get<decimal>(); set => Set(value); }
         [Association("PurchaseInvoices-DepositItems")]
-        public XPCollection<APDepositItems> DepositItems => GetCollection<APDepositItems>("DepositItems");
+        public XPCollection<APDepositItems> DepositItems => Items<APDepositItems>();
         IPurchaseDocument IPurchaseDocument.Source => GoodsReceivedNote;
     }
 }

@@ -18,13 +18,10 @@ namespace PelriNo.BO.Purchase
         public SysaVelUser RequestByUser { get => Get<SysaVelUser>(); set => Set(value); }
         public bool IsClosed { get => Get<bool>(); set => Set(value); }
         [Association("PurchaseRequisitions-Approvals")]
-        public XPCollection<PurchaseRequisitionApprovals> PurchaseRequisitionApprovalsCollection => GetCollection<PurchaseRequisitionApprovals>("PurchaseRequisitionApprovalsCollection");
-
-        // From the approval rows: some approved, all approved, some rejected.
+        public XPCollection<PurchaseRequisitionApprovals> PurchaseRequisitionApprovalsCollection => Items<PurchaseRequisitionApprovals>();
         public bool HasApproved => PurchaseRequisitionApprovalsCollection.Any(o => o.IsApproved);
         public bool IsApproved => PurchaseRequisitionApprovalsCollection.Count > 0 && PurchaseRequisitionApprovalsCollection.All(o => o.IsApproved);
         public bool IsRejected => PurchaseRequisitionApprovalsCollection.Any(o => o.IsRejected);
-
         IPurchaseDocument IPurchaseDocument.Source => null;
         XPCollection<APDepositItems> IPurchaseDocument.DepositItems => null;
     }
@@ -41,7 +38,6 @@ namespace PelriNo.BO.Purchase
         public bool IsRejected { get => Get<bool>(); set => Set(value); }
         [EditorAlias("QnEPRApproverRejectReasonEditor")]
         public string RejectedReason { get => Get<string>(); set => Set(value); }
-
         Guid IBillingApprovalProcess.Id => Oid;
         Guid IBillingApprovalProcess.ApproverUserId => ApproverUser?.UserId ?? Guid.Empty;
     }

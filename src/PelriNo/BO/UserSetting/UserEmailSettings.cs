@@ -3,7 +3,6 @@ using DevExpress.Xpo;
 
 namespace PelriNo.BO.UserSetting
 {
-    // The SMTP account the user SystemUserId sends e-mail with.
     public class UserEmailSettings : SysaVelBaseObject
     {
         public UserEmailSettings(Session session) : base(session) { }

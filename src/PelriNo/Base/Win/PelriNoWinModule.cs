@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using DevExpress.ExpressApp;
 using PelriNo.Sys;
@@ -7,15 +6,12 @@ namespace PelriNo.Base.Win
 {
     public sealed class PelriNoWinModule : ModuleBase
     {
-        // Each type marked [SysaVelModule] in the application's modules' assemblies becomes the navigation
-        // item "Type_ListView"; the module owning the type handles that shortcut.
+        // Each type marked [SysaVelModule] becomes the navigation item "Type_ListView"; its module handles it.
         public override void Setup(XafApplication application)
         {
             base.Setup(application);
-            foreach (Type type in application.Modules.Select(o => o.GetType().Assembly).Distinct().SelectMany(o => o.GetTypes())
-                .Where(o => o.IsDefined(typeof(SysaVelModuleAttribute), false)))
-                if (!application.NavigationItems.Contains(type.Name + "_ListView"))
-                    application.NavigationItems.Add(type.Name + "_ListView");
+            application.NavigationItems.AddRange(application.Modules.Select(o => o.GetType().Assembly).Distinct().SelectMany(o => o.GetTypes())
+                .Where(o => o.IsDefined(typeof(SysaVelModuleAttribute), false)).Select(o => o.Name + "_ListView").Except(application.NavigationItems).ToList());
         }
     }
 }

@@ -10,22 +10,18 @@ namespace PelriNo.Common.Filtering
 {
     public class FieldFilterInfo
     {
-        public FieldFilterInfo(string fieldName, DbType dbType) : this(fieldName, dbType, null, false)
-        {
-        }
-
-        // isRange: the lookup takes a from (Value1) and a to (Value2) value.
-        public FieldFilterInfo(string fieldName, DbType dbType, LookUpField lookUp, bool isRange)
+        // isRange: lookup values from Value1 to Value2.
+        public FieldFilterInfo(string fieldName, DbType dbType, LookUpField lookUp = null, bool isRange = false)
         {
             FieldName = fieldName;
-            DbType = dbType;
+            IsDate = dbType == DbType.Date || dbType == DbType.DateTime;
             LookUp = lookUp;
             IsRange = isRange;
             Caption = Regex.Replace(fieldName, "(?<=[a-z])([A-Z])", " $1");
         }
 
         public string FieldName { get; }
-        public DbType DbType { get; }
+        public bool IsDate { get; }
         public LookUpField LookUp { get; }
         public bool IsRange { get; }
         public string Caption { get; set; }
@@ -33,31 +29,27 @@ namespace PelriNo.Common.Filtering
         public string GroupName { get; set; }
         public object Value1 { get; set; }
         public object Value2 { get; set; }
-        public bool IsDate => DbType == DbType.Date || DbType == DbType.DateTime;
 
-        // A date takes whole days from Value1 to Value2; null when no value is given.
+        // A date takes whole days from Value1 to Value2.
         public CriteriaOperator GetCriteria()
         {
             if (IsDate)
-                return GetRange(IsEmpty(Value1) ? null : (object)Convert.ToDateTime(Value1).Date,
-                                IsEmpty(Value2) ? null : (object)Convert.ToDateTime(Value2).Date.AddDays(1), BinaryOperatorType.Less);
-            if (IsRange) return GetRange(Value1, Value2, BinaryOperatorType.LessOrEqual);
-            return IsEmpty(Value1) ? null : new BinaryOperator(FieldName, Value1);
+                return Range(Empty(Value1) ? null : (object)Convert.ToDateTime(Value1).Date, Empty(Value2) ? null : (object)Convert.ToDateTime(Value2).Date.AddDays(1), BinaryOperatorType.Less);
+            return IsRange ? Range(Value1, Value2, BinaryOperatorType.LessOrEqual) : Empty(Value1) ? null : new BinaryOperator(FieldName, Value1);
         }
 
-        CriteriaOperator GetRange(object from, object to, BinaryOperatorType toOperator)
+        CriteriaOperator Range(object from, object to, BinaryOperatorType toType)
         {
-            CriteriaOperator lower = IsEmpty(from) ? null : new BinaryOperator(FieldName, from, BinaryOperatorType.GreaterOrEqual);
-            CriteriaOperator upper = IsEmpty(to) ? null : new BinaryOperator(FieldName, to, toOperator);
+            CriteriaOperator lower = Empty(from) ? null : new BinaryOperator(FieldName, from, BinaryOperatorType.GreaterOrEqual);
+            CriteriaOperator upper = Empty(to) ? null : new BinaryOperator(FieldName, to, toType);
             return lower is null ? upper : upper is null ? lower : new GroupOperator(GroupOperatorType.And, lower, upper);
         }
 
-        static bool IsEmpty(object value) => value == null || value is DBNull || value as string == string.Empty;
+        static bool Empty(object value) => value == null || value is DBNull || value as string == "";
     }
 
     public class FieldFilterInfoCollection : List<FieldFilterInfo>
     {
-        // The WHERE text of the ticked filters, joined with And.
         public string GetMsSqlWhere() => string.Join(" And ", this.Where(f => f.Checked).Select(f => CriteriaToWhereClauseHelper.GetMsSqlWhere(f.GetCriteria())).Where(s => s.Length > 0));
     }
 }

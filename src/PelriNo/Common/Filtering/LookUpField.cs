@@ -1,7 +1,5 @@
 namespace PelriNo.Common.Filtering
 {
-    // A filter's drop-down: the rows of LookupSql that PopupFilterString keeps, sorted by SortField,
-    // listed by DisplayField; ValueField is the value taken.
     public class LookUpField
     {
         public LookUpField(string valueField, string displayField, string sortField)

@@ -10,16 +10,9 @@ namespace PelriNo.Modules.BaseForms
         public abstract SysaVelModule ModuleName { get; }
         public string FormName => GetType().Name;
         public GenericNavBar GenericNavBar { get; set; }
-
         public void CloseWindow() => Close();
-
-        public virtual void Save()
-        {
-        }
-
-        public virtual void RefreshData()
-        {
-        }
+        public virtual void Save() { }
+        public virtual void RefreshData() { }
     }
 
     // Permission, module and form name name the access right the action needs; this program keeps
@@ -28,10 +21,7 @@ namespace PelriNo.Modules.BaseForms
     {
         readonly EventHandler _handler;
 
-        public BaseAction(string permission, SysaVelModule module, string formName, EventHandler handler)
-        {
-            _handler = handler;
-        }
+        public BaseAction(string permission, SysaVelModule module, string formName, EventHandler handler) { _handler = handler; }
 
         public void Execute(object sender, EventArgs e) => _handler(sender, e);
     }

@@ -5,7 +5,7 @@ using PelriNo.BO;
 
 namespace PelriNo.Purchase.BO
 {
-    // The reject reason dialog's object: never saved, its Reason is copied onto the approval row.
+    // Never saved: the dialog copies Reason onto the approval row.
     [NonPersistent]
     public class PRApprovalRejectReason : SysaVelBaseObject
     {

@@ -3,7 +3,6 @@ using PelriNo.BO;
 
 namespace PelriNo.Purchase.BO
 {
-    // Landing costs CostA..CostD of a purchase and the share of each; LandingCostSettings name them.
     public class ProportionalOfLandingCost : SysaVelBaseObject
     {
         public ProportionalOfLandingCost(Session session) : base(session) { }

@@ -4,7 +4,6 @@ using PelriNo.BO.Purchase;
 
 namespace PelriNo.Purchase.Controllers
 {
-    // On the detail view of an approval row, lets the platform limit the Level editor's range.
     public abstract class ApprovalLevelValueRangeViewController : ViewController<DetailView>
     {
         protected ApprovalLevelValueRangeViewController() { TargetObjectType = typeof(PurchaseRequisitionApprovals); }
@@ -12,8 +11,7 @@ namespace PelriNo.Purchase.Controllers
         protected override void OnViewControlsCreated()
         {
             base.OnViewControlsCreated();
-            PropertyEditor editor = View.FindItem(nameof(PurchaseRequisitionApprovals.Level)) as PropertyEditor;
-            if (editor != null)
+            if (View.FindItem("Level") is PropertyEditor editor)
                 SetRange(editor);
         }
 

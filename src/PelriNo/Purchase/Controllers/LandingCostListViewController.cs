@@ -5,8 +5,6 @@ using PelriNo.BO.Purchase;
 
 namespace PelriNo.Purchase.Controllers
 {
-    // Loads the landing cost settings and lets the platform show or hide the CostA..CostD columns;
-    // lists without those columns are left alone by the platform's override.
     public abstract class LandingCostListViewController : ViewController<ListView>
     {
         protected IList<LandingCostSettings> _LandingCostSettings;
@@ -20,8 +18,8 @@ namespace PelriNo.Purchase.Controllers
         protected override void OnViewControlsCreated()
         {
             base.OnViewControlsCreated();
-            foreach (string field in new[] { "CostA", "CostB", "CostC", "CostD" })
-                SetLandingCostVisibility(field);
+            foreach (char c in "ABCD")
+                SetLandingCostVisibility("Cost" + c);
         }
 
         protected abstract void SetLandingCostVisibility(string fieldname);

@@ -12,7 +12,6 @@ using PelriNo.Security.BO;
 
 namespace PelriNo.Purchase.Controllers
 {
-    // After a purchase requisition's Save, lets the platform send the approval e-mails.
     public abstract class PurchaseRequistionApprovalEmailController : ViewController<DetailView>
     {
         ModificationsController _Modifications;
@@ -22,15 +21,12 @@ namespace PelriNo.Purchase.Controllers
         protected override void OnActivated()
         {
             base.OnActivated();
-            _Modifications = Frame.GetController<ModificationsController>();
-            if (_Modifications != null)
-                _Modifications.SaveAction.Executed += SaveAction_Executed;
+            (_Modifications = Frame.GetController<ModificationsController>()).SaveAction.Executed += SaveAction_Executed;
         }
 
         protected override void OnDeactivated()
         {
-            if (_Modifications != null)
-                _Modifications.SaveAction.Executed -= SaveAction_Executed;
+            _Modifications.SaveAction.Executed -= SaveAction_Executed;
             base.OnDeactivated();
         }
 
@@ -42,41 +38,35 @@ namespace PelriNo.Purchase.Controllers
 
         protected abstract void SendApprovalAlertEmail(IObjectSpace os, PurchaseRequisitions requisition);
 
-        // The requisition as plain text, named after its code.
-        protected Attachment PrepareReport(IObjectSpace os, PurchaseRequisitions requisition)
+        protected Attachment PrepareReport(IObjectSpace os, PurchaseRequisitions r)
         {
-            string text = "Purchase Requisition: " + requisition.PurchaseRequisitionCode + "\r\nDate: " + requisition.PurchaseRequisitionDate.ToString("yyyy-MM-dd")
-                + "\r\nRequested By: " + Name(requisition.RequestByUser) + string.Concat(requisition.PurchaseRequisitionApprovalsCollection.OrderBy(o => o.Level).Select(o =>
+            string text = "Purchase Requisition: " + r.PurchaseRequisitionCode + "\r\nDate: " + r.PurchaseRequisitionDate.ToString("yyyy-MM-dd")
+                + "\r\nRequested By: " + Name(r.RequestByUser) + string.Concat(r.PurchaseRequisitionApprovalsCollection.OrderBy(o => o.Level).Select(o =>
                 "\r\nLevel " + o.Level + ": " + Name(o.ApproverUser) + " - " + (o.IsApproved ? "Approved" : o.IsRejected ? "Rejected " + o.RejectedReason : "Pending")));
-            return new Attachment(new MemoryStream(Encoding.UTF8.GetBytes(text)), requisition.PurchaseRequisitionCode + ".txt", "text/plain");
+            return new Attachment(new MemoryStream(Encoding.UTF8.GetBytes(text)), r.PurchaseRequisitionCode + ".txt", "text/plain");
         }
 
         static string Name(SysaVelUser user) => user?.FullName ?? user?.UserName;
 
         protected void ProcessApproverEmail(PurchaseRequisitions requisition, UserEmailSettings setup, string from, string to, Attachment attachment)
-        {
-            string code = requisition.PurchaseRequisitionCode;
-            Send(setup, from, to, "Purchase Requisition " + code + " - Approval Required", "Purchase requisition " + code + " is waiting for your approval.", attachment);
-        }
+            => Send(requisition, setup, from, to, "Approval Required", " is waiting for your approval.", attachment);
 
-        // Tells the requester: submitted to approverName, or approved / rejected by approverName once decided.
         protected void ProcessRequestorEmail(PurchaseRequisitions requisition, UserEmailSettings setup, string from, string to, string approverName, Attachment attachment, bool decided, bool approved)
         {
-            string code = requisition.PurchaseRequisitionCode, status = !decided ? "Submitted" : approved ? "Approved" : "Rejected";
-            Send(setup, from, to, "Purchase Requisition " + code + " - " + status, "Purchase requisition " + code
-                + (decided ? " has been " + status.ToLower() + " by " : " has been submitted for approval to ") + approverName + ".", attachment);
+            string status = !decided ? "Submitted" : approved ? "Approved" : "Rejected";
+            Send(requisition, setup, from, to, status, (decided ? " has been " + status.ToLower() + " by " : " has been submitted for approval to ") + approverName + ".", attachment);
         }
 
-        static void Send(UserEmailSettings setup, string from, string to, string subject, string body, Attachment attachment)
+        static void Send(PurchaseRequisitions requisition, UserEmailSettings setup, string from, string to, string subject, string text, Attachment attachment)
         {
-            using (MailMessage mail = new MailMessage(from, to, subject, body))
-            using (SmtpClient client = new SmtpClient(setup.SmtpServer, setup.SmtpPort) { EnableSsl = setup.EnableSsl })
+            string code = requisition.PurchaseRequisitionCode;
+            using (var mail = new MailMessage(from, to, "Purchase Requisition " + code + " - " + subject, "Purchase requisition " + code + text))
+            using (var client = new SmtpClient(setup.SmtpServer, setup.SmtpPort) { EnableSsl = setup.EnableSsl })
             {
                 if (!string.IsNullOrEmpty(setup.UserName))
                     client.Credentials = new NetworkCredential(setup.UserName, setup.Password);
-                // Each mail gets its own copy: the caller shares one attachment between mails.
-                byte[] content = ((MemoryStream)attachment.ContentStream).ToArray();
-                mail.Attachments.Add(new Attachment(new MemoryStream(content), attachment.Name, attachment.ContentType.MediaType));
+                // A copy per mail: the caller shares one attachment between mails.
+                mail.Attachments.Add(new Attachment(new MemoryStream(((MemoryStream)attachment.ContentStream).ToArray()), attachment.Name, attachment.ContentType.MediaType));
                 client.Send(mail);
             }
         }

@@ -11,7 +11,6 @@ namespace PelriNo.Security.BO
         public string UserName { get => Get<string>(); set => Set(value); }
         public string FullName { get => Get<string>(); set => Set(value); }
         public string Email { get => Get<string>(); set => Set(value); }
-        // The key other objects refer to a user by.
         public Guid UserId => Oid;
     }
 }

@@ -9,7 +9,6 @@ namespace PelriNo.Sys.Interfaces
         void Resize(object template, int width, int height, bool center);
     }
 
-    // An approval row: the approval's Id, its approver, and the reason given when rejecting.
     public interface IBillingApprovalProcess
     {
         Guid Id { get; }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace SYSAVEL.ERP.Win
 {
-    // A modal form with the text (label "Message") and a button per answer, named and labelled after its DialogResult.
+    // Buttons are named after their DialogResult.
     public class SysaVelMessageBox : Form
     {
         // The answers of MessageBoxButtons OK, OKCancel, AbortRetryIgnore, YesNoCancel, YesNo, RetryCancel.
@@ -16,27 +16,27 @@ namespace SYSAVEL.ERP.Win
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-            Label label = new Label { Name = "Message", Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Location = new Point(12, 12) };
+            var label = new Label { Name = "Message", Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Location = new Point(12, 12) };
             Controls.Add(label);
             string[] answers = Answers[(int)buttons].Split(' ');
-            int top = label.PreferredSize.Height + 24;
-            ClientSize = new Size(Math.Max(label.PreferredSize.Width + 24, answers.Length * 81 + 12), top + 35);
-            for (int i = 0; i < answers.Length; i++)
+            int top = label.PreferredSize.Height + 24, n = answers.Length;
+            ClientSize = new Size(Math.Max(label.PreferredSize.Width + 24, n * 81 + 12), top + 35);
+            for (int i = 0; i < n; i++)
             {
-                Button button = new Button { Name = answers[i], Text = answers[i], Size = new Size(75, 23), Location = new Point(ClientSize.Width - (answers.Length - i) * 81, top) };
-                button.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), answers[i]);
+                var button = new Button { Name = answers[i], Text = answers[i], Size = new Size(75, 23), Location = new Point(ClientSize.Width - (n - i) * 81, top),
+                    DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), answers[i]) };
                 Controls.Add(button);
                 // Button1, Button2, Button3 are 0, 256, 512.
-                if (i == Math.Min((int)defaultButton >> 8, answers.Length - 1)) AcceptButton = button;
+                if (i == Math.Min((int)defaultButton >> 8, n - 1))
+                    ActiveControl = (Control)(AcceptButton = button);
             }
-            ActiveControl = (Control)AcceptButton;
         }
 
         public static DialogResult Show(string text) => Show(text, "", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
-            using (SysaVelMessageBox box = new SysaVelMessageBox(text, caption, buttons, defaultButton))
+            using (var box = new SysaVelMessageBox(text, caption, buttons, defaultButton))
                 return box.ShowDialog();
         }
     }

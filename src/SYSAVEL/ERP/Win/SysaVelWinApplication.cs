@@ -8,7 +8,7 @@ namespace SYSAVEL.ERP.Win
 {
     public class SysaVelWinApplication : WinApplication, ISysaVelApplication
     {
-        // The application created last, for helpers that have no view.
+        // The last one created.
         public static SysaVelWinApplication Instance { get; private set; }
 
         public SysaVelWinApplication() { Instance = this; }
@@ -17,7 +17,6 @@ namespace SYSAVEL.ERP.Win
             => SysaVelMessageBox.Show(message, "Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes
                 ? ConfirmationResult.Yes : ConfirmationResult.No;
 
-        // Sizes a window template's form, centred on its screen when asked.
         public void Resize(object template, int width, int height, bool center)
         {
             if (!(template is Form form))

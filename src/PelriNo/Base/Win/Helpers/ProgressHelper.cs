@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 namespace PelriNo.Base.Win.Helpers
 {
-    // A small non-modal window telling what is going on while the caller works.
     public static class ProgressHelper
     {
         static Form _Form;

@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 using PelriNo.Modules.BaseForms;
 
@@ -6,9 +5,9 @@ namespace SYSAVEL.ERP.Win.UserControls
 {
     public class GenericNavBar : UserControl
     {
+        // Top-docked: the last added is on top.
         public GenericNavBar()
         {
-            // Top-docked items stack from the last added, so Inquiry ends on top and Close at the bottom.
             NavItemClose = AddItem("Close");
             NavItemSave = AddItem("Save");
             NavItemInquiry = AddItem("Inquiry");
@@ -21,7 +20,7 @@ namespace SYSAVEL.ERP.Win.UserControls
 
         NavItem AddItem(string text)
         {
-            NavItem item = new NavItem { Name = "NavItem" + text, Text = text, Dock = DockStyle.Top, Height = 32 };
+            var item = new NavItem { Name = "NavItem" + text, Text = text, Dock = DockStyle.Top, Height = 32 };
             Controls.Add(item);
             return item;
         }
@@ -29,12 +28,8 @@ namespace SYSAVEL.ERP.Win.UserControls
 
     public class NavItem : Button
     {
-        public BaseAction Action { get; set; }
+        public NavItem() { Click += (s, e) => Action?.Execute(this, e); }
 
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            Action?.Execute(this, e);
-        }
+        public BaseAction Action { get; set; }
     }
 }
