@@ -39,7 +39,7 @@ namespace Tests
 
         // The source carries 60 (90 local); the rate, if any, is 2.
         [Test]
-        public void TransferSavesItemsAtRateThenAsks([Values(typeof(GoodsReceivedNotes), typeof(CashPurchases), typeof(PurchaseInvoices))] Type t, [Values("Yes", "No")] string a)
+        public void TransferSavesItemsAtRateThenAsks([Values(typeof(PurchaseOrders), typeof(GoodsReceivedNotes), typeof(CashPurchases), typeof(PurchaseInvoices))] Type t, [Values("Yes", "No")] string a)
         {
             Reply(a);
             var s = (IPurchaseDocument)New(Src(t).PropertyType, "Supplier", sup);
@@ -48,7 +48,7 @@ namespace Tests
             t.GetProperty("CurrencyRate")?.SetValue(d, 2m);
             Src(t).SetValue(d, s);
             var i = d.DepositItems.Single();
-            Assert.AreEqual(new object[] { 60m, d is GoodsReceivedNotes ? 90m : 120m, s.DepositItems[0].Deposit }, new object[] { i.Amount, i.LocalAmount, i.Deposit });
+            Assert.AreEqual(new object[] { 60m, t.GetProperty("CurrencyRate") == null ? 90m : 120m, s.DepositItems[0].Deposit }, new object[] { i.Amount, i.LocalAmount, i.Deposit });
             StringAssert.StartsWith("Transferred", Messages.Single());
             Assert.AreEqual(a == "Yes" ? 1 : 0, shown);
         }

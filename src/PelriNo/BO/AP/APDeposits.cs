@@ -34,6 +34,8 @@ namespace PelriNo.BO.AP
         public APDeposits Deposit { get => Get<APDeposits>(); set => Set(value); }
         public decimal Amount { get => Get<decimal>(); set => Set(value); }
         public decimal LocalAmount { get => Get<decimal>(); set => Set(value); }
+        [Association("PurchaseRequisitions-DepositItems")]
+        public PurchaseRequisitions PurchaseRequisition { get => Get<PurchaseRequisitions>(); set => Set(value); }
         [Association("PurchaseOrders-DepositItems")]
         public PurchaseOrders PurchaseOrder { get => Get<PurchaseOrders>(); set => Set(value); }
         [Association("GoodsReceivedNotes-DepositItems")]

@@ -22,8 +22,9 @@ namespace PelriNo.BO.Purchase
         public bool HasApproved => PurchaseRequisitionApprovalsCollection.Any(o => o.IsApproved);
         public bool IsApproved => PurchaseRequisitionApprovalsCollection.Count > 0 && PurchaseRequisitionApprovalsCollection.All(o => o.IsApproved);
         public bool IsRejected => PurchaseRequisitionApprovalsCollection.Any(o => o.IsRejected);
+        [Association("PurchaseRequisitions-DepositItems")]
+        public XPCollection<APDepositItems> DepositItems => Items<APDepositItems>();
         IPurchaseDocument IPurchaseDocument.Source => null;
-        XPCollection<APDepositItems> IPurchaseDocument.DepositItems => null;
     }
 
     public class PurchaseRequisitionApprovals : SysaVelBaseObject, IBillingApprovalProcess
