@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Linq;
@@ -98,7 +99,10 @@ namespace Tests
             if (field == "CompanyCode") Tick(f, field, _pr);
             else Tick(f, field, _jan.AddDays(-5), _jan);
             CollectionAssert.AreEqual(new[] { "PR " + _pr }, Rows(Inquire(f)));
+            CollectionAssert.AreEqual(new[] { "Other Document Filter", "Supplier Filter" }, Labels(f.Controls.Find("advFilterControl", true)[0]));
         }
+
+        static IEnumerable<string> Labels(Control c) => c.Controls.Cast<Control>().SelectMany(x => x is Label l && l.Text != "" ? new[] { l.Text } : Labels(x));
 
         [Test]
         public void DoubleClickOpensTheDocumentUnderTheMouse()
