@@ -71,7 +71,7 @@ namespace Tests
         {
             APDeposits a = Dep(40), b = Dep(0);
             Answer("Yes");
-            Answer("DialogOK", f => ((APDepositInquiry)App.ShowViewStrategy.Windows.Last().View.CurrentObject).OutstandingItems.Single(o => o.Deposit == a).IsSelected = true);
+            Answer("DialogOK", f => ClickCell(Find<System.Windows.Forms.DataGridView>(f), 0, "IsSelected"));
             var d = (PurchaseInvoices)Open(typeof(PurchaseInvoices));
             d.CurrencyRate = 2;
             d.Supplier = sup;

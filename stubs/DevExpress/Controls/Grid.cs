@@ -44,9 +44,7 @@ public class GridColumnCollection : Collection<GridColumn> {
     readonly GridView v;
     internal GridColumnCollection(GridView view) { v = view; }
     public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
-    public GridColumn AddVisible(string fieldName) => Add(fieldName, true);
-    public GridColumn AddField(string fieldName) => Add(fieldName, false);
-    GridColumn Add(string name, bool visible) { var c = new GridColumn { FieldName = name, Visible = visible, View = v }; Add(c); v.BuildColumns(); return c; }
+    public GridColumn AddVisible(string fieldName) { var c = new GridColumn { FieldName = fieldName, Visible = true, View = v }; Add(c); v.BuildColumns(); return c; }
 }
 }
 
@@ -70,7 +68,7 @@ public class CellValueChangedEventArgs : EventArgs {
 }
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo {
-public class GridHitInfo { public int RowHandle; public GridColumn Column; public bool InRow, InColumn; }
+public class GridHitInfo { public int RowHandle; public GridColumn Column; public bool InColumn; }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid {
@@ -130,7 +128,7 @@ public class GridView : BaseView {
     public void RefreshData() => Bind();
     public GridHitInfo CalcHitInfo(Point pt) {
         var h = G.HitTest(pt.X, pt.Y);
-        return new GridHitInfo { RowHandle = h.RowIndex >= 0 ? h.RowIndex : int.MinValue, Column = Col(h.ColumnIndex), InRow = h.RowIndex >= 0, InColumn = h.Type == DataGridViewHitTestType.ColumnHeader };
+        return new GridHitInfo { RowHandle = h.RowIndex >= 0 ? h.RowIndex : int.MinValue, Column = Col(h.ColumnIndex), InColumn = h.Type == DataGridViewHitTestType.ColumnHeader };
     }
     // BestFitMaxRowCount is only kept; a check column gets room for a header check box.
     public void BestFitColumns() {

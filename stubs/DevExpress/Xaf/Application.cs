@@ -68,6 +68,10 @@ public class ShowViewStrategyBase {
         var ts = new ToolStrip();
         foreach (var a in w.Controllers.Where(x => x.Active && !(x is DialogController)).SelectMany(x => x.Actions).Where(x => x.Active))
             ts.Items.Add(new ToolStripButton(a.Caption, null, (o, e) => a.DoExecute(), a.Id));
+        if (v is ListView lv && v.ObjectTypeInfo.Type.IsSubclassOf(typeof(PersistentBase))) {
+            ts.Items.Add(new ToolStripButton("New", null, (o, e) => Open(lv, null), "New"));
+            lv.Editor.GridView.DoubleClick += (o, e) => Open(lv, lv.CurrentObject);
+        }
         f.Controls.Add(ts);
         if (w.GetController<DialogController>() is DialogController d) {
             d.TemplateChanged();
@@ -80,6 +84,12 @@ public class ShowViewStrategyBase {
         Windows.Add(w);
         f.FormClosed += (o, e) => { Windows.Remove(w); w.End(); };
         if (parameters.TargetWindow == TargetWindow.NewModalWindow) f.ShowDialog(); else f.Show();
+    }
+    // New, or the double-clicked row: its detail view in a new object space; the list re-reads when that window closes.
+    void Open(ListView lv, object o) {
+        var os = lv.App.CreateObjectSpace();
+        ShowView(new ShowViewParameters(lv.App.CreateDetailView(os, o == null ? os.CreateObject(lv.ObjectTypeInfo.Type) : os.GetObject(o), true)) { TargetWindow = TargetWindow.NewWindow }, null);
+        Windows.Last().Template.FormClosed += (s, e) => lv.ObjectSpace.Refresh();
     }
 }
 

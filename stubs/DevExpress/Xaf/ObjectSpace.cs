@@ -47,11 +47,8 @@ public enum ConfirmationResult { Yes, No, Cancel }
 public interface IObjectSpaceLink { IObjectSpace ObjectSpace { get; set; } }
 
 public class ObjectChangedEventArgs : EventArgs {
-    public ObjectChangedEventArgs(object obj, string propertyName, object oldValue, object newValue) { Object = obj; PropertyName = propertyName; OldValue = oldValue; NewValue = newValue; }
+    public ObjectChangedEventArgs(object obj) { Object = obj; }
     public object Object { get; }
-    public string PropertyName { get; }
-    public object OldValue { get; }
-    public object NewValue { get; }
 }
 
 public interface IObjectSpace {
@@ -65,7 +62,6 @@ public interface IObjectSpace {
     void CommitChanges();
     void Refresh();
     bool IsNewObject(object obj);
-    bool IsModified { get; }
     event EventHandler<ObjectChangedEventArgs> ObjectChanged;
     event EventHandler Reloaded;
 }
@@ -73,7 +69,7 @@ public interface IObjectSpace {
 
 namespace DevExpress.ExpressApp.Xpo {
 public class XPObjectSpace : IObjectSpace {
-    internal XPObjectSpace(Session session) { Session = session; session.Changed += (o, n, a, b) => ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(o, n, a, b)); }
+    internal XPObjectSpace(Session session) { Session = session; session.Changed += (o, n, a, b) => ObjectChanged?.Invoke(this, new ObjectChangedEventArgs(o)); }
     public Session Session { get; }
     public event EventHandler<ObjectChangedEventArgs> ObjectChanged;
     public event EventHandler Reloaded;
@@ -91,6 +87,5 @@ public class XPObjectSpace : IObjectSpace {
     public void CommitChanges() => Session.Commit();
     public void Refresh() { Session.Refresh(); Reloaded?.Invoke(this, EventArgs.Empty); }
     public bool IsNewObject(object obj) => obj is PersistentBase p && Session.New.Contains(p);
-    public bool IsModified => Session.New.Count + Session.Dirty.Count > 0;
 }
 }

@@ -80,7 +80,6 @@ public class DetailView : View {
     public List<PropertyEditor> Items { get; }
     public LayoutManager LayoutManager { get; } = new LayoutManager();
     public PropertyEditor FindItem(string id) => Items.FirstOrDefault(i => i.Id == id);
-    public IList<T> GetItems<T>() => Items.OfType<T>().ToList();
     public override object CurrentObject => cur;
     internal override object CreateControlsCore() {
         var lc = new LayoutControl();

@@ -10,20 +10,18 @@ namespace PelriNo.Common.Filtering
 {
     public class FieldFilterInfo
     {
-        // isRange: lookup values from Value1 to Value2.
+        // The form passes false as the last argument for every lookup filter; nothing here reads it.
         public FieldFilterInfo(string fieldName, DbType dbType, LookUpField lookUp = null, bool isRange = false)
         {
             FieldName = fieldName;
             IsDate = dbType == DbType.Date || dbType == DbType.DateTime;
             LookUp = lookUp;
-            IsRange = isRange;
             Caption = Regex.Replace(fieldName, "(?<=[a-z])([A-Z])", " $1");
         }
 
         public string FieldName { get; }
         public bool IsDate { get; }
         public LookUpField LookUp { get; }
-        public bool IsRange { get; }
         public string Caption { get; set; }
         public bool Checked { get; set; }
         public string GroupName { get; set; }
@@ -34,14 +32,14 @@ namespace PelriNo.Common.Filtering
         public CriteriaOperator GetCriteria()
         {
             if (IsDate)
-                return Range(Empty(Value1) ? null : (object)Convert.ToDateTime(Value1).Date, Empty(Value2) ? null : (object)Convert.ToDateTime(Value2).Date.AddDays(1), BinaryOperatorType.Less);
-            return IsRange ? Range(Value1, Value2, BinaryOperatorType.LessOrEqual) : Empty(Value1) ? null : new BinaryOperator(FieldName, Value1);
+                return Range(Empty(Value1) ? null : (object)Convert.ToDateTime(Value1).Date, Empty(Value2) ? null : (object)Convert.ToDateTime(Value2).Date.AddDays(1));
+            return Empty(Value1) ? null : new BinaryOperator(FieldName, Value1);
         }
 
-        CriteriaOperator Range(object from, object to, BinaryOperatorType toType)
+        CriteriaOperator Range(object from, object to)
         {
             CriteriaOperator lower = Empty(from) ? null : new BinaryOperator(FieldName, from, BinaryOperatorType.GreaterOrEqual);
-            CriteriaOperator upper = Empty(to) ? null : new BinaryOperator(FieldName, to, toType);
+            CriteriaOperator upper = Empty(to) ? null : new BinaryOperator(FieldName, to, BinaryOperatorType.Less);
             return lower is null ? upper : upper is null ? lower : new GroupOperator(GroupOperatorType.And, lower, upper);
         }
 

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Win.Editors;
+using DevExpress.XtraGrid.Views.Grid;
+using PelriNo.Base.Win.Controls;
 using PelriNo.BO.AP;
 using PelriNo.BO.Purchase;
 
@@ -86,6 +89,12 @@ namespace PelriNo.Purchase.Controllers
                     Add(row.Deposit, row.OutstandingAmount, row.OutstandingAmount * rate);
                     row.Deposit.LinkedAmount = row.Deposit.Amount;
                 }
+            };
+            // The outstanding deposits are ticked in a check box column.
+            dialog.WindowTemplateChanged += (s, e) =>
+            {
+                GridView grid = ((ListPropertyEditor)((DetailView)dialog.Window.View).FindItem("OutstandingItems")).ListView.Editor.GridView;
+                new CheckColumnProvider().SetCheckBoxColumn(grid, grid.Columns["IsSelected"]);
             };
             var svp = new ShowViewParameters(Application.CreateDetailView(ObjectSpace, inquiry, false)) { TargetWindow = TargetWindow.NewModalWindow };
             svp.Controllers.Add(dialog);

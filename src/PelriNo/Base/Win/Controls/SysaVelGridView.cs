@@ -14,13 +14,11 @@ namespace PelriNo.Base.Win.Controls
         public string LayoutName { get; set; }
 
         /// <summary>
-        /// CheckColumnProvider's header check box; allowCellCheck keeps cells tickable in a view not editable.
+        /// CheckColumnProvider's header check box; the column's cells stay tickable in a view not editable.
         /// </summary>
         public void SetCheckBoxHeader(GridColumn column, RepositoryItemCheckEdit checkEdit, bool allowCellCheck)
         {
             new CheckColumnProvider().SetCheckBoxColumn(this, column);
-            column.OptionsColumn.AllowEdit = allowCellCheck;
-            if (checkEdit != null) column.ColumnEdit = checkEdit;
         }
     }
 }

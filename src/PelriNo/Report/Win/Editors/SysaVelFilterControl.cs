@@ -33,7 +33,7 @@ namespace PelriNo.Report.Win.Editors
                 check.CheckedChanged += (o, e) => f.Checked = check.Checked;
                 row.Controls.Add(check);
                 row.Controls.Add(Edit("Value1", f, f.Value1, v => f.Value1 = v));
-                if (f.IsDate || f.IsRange)
+                if (f.IsDate)
                     row.Controls.Add(Edit("Value2", f, f.Value2, v => f.Value2 = v));
                 AddItem(row);
             }
