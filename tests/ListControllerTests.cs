@@ -36,11 +36,13 @@ namespace Tests
         {
             IObjectSpace os = App.CreateObjectSpace();
             for (int i = 0; i < 3; i++)
-                os.CreateObject<PurchasePriceInquiryItem>().IsSelected = i == 0;
+                os.CreateObject<PurchasePriceInquiryItem>();
             os.CommitChanges();
             var grid = Find<DataGridView>(Open("PurchasePriceInquiryItem_ListView").Template);
+            bool[] Selected() => grid.Rows.Cast<DataGridViewRow>().Select(r => ((PurchasePriceInquiryItem)r.DataBoundItem).IsSelected).ToArray();
+            CollectionAssert.AreEqual(new[] { true, false, false }, Selected());
             ClickCell(grid, 2, "PackingQty");
-            CollectionAssert.AreEqual(new[] { false, false, true }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((PurchasePriceInquiryItem)r.DataBoundItem).IsSelected));
+            CollectionAssert.AreEqual(new[] { false, false, true }, Selected());
         }
 
         // The rate changes in the store, not in the view's object space: only a re-read brings it to the editor.

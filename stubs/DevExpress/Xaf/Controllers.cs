@@ -69,7 +69,8 @@ public class Frame {
     public View View { get; }
     public List<Controller> Controllers { get; } = new List<Controller>();
     public T GetController<T>() where T : Controller => Controllers.OfType<T>().FirstOrDefault();
-    internal void Created() { foreach (var c in Controllers) c.Created(); }
+    // The rows come after the controllers' OnViewControlsCreated, so they see the first focused row.
+    internal void Created() { foreach (var c in Controllers) c.Created(); (View as ListView)?.Refresh(); }
     internal void End() { foreach (var c in Controllers) { c.Deactivate(); c.Dispose(); } View?.Dispose(); }
 }
 

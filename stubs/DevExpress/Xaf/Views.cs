@@ -60,7 +60,7 @@ public class ListView : View {
     internal ListView(XafApplication app, IObjectSpace os, Type type, string id, Func<IList> source) : base(app, os, type, id) { src = source; }
     public GridListEditor Editor { get; } = new GridListEditor();
     public override object CurrentObject => Editor.GridView?.GetFocusedRow();
-    internal override object CreateControlsCore() { Editor.Create(this); Refresh(); return Editor.Control; }
+    internal override object CreateControlsCore() { Editor.Create(this); return Editor.Control; }
     public override void Refresh() {
         var g = Editor.Control;
         if (g == null) return;
