@@ -9,6 +9,8 @@ using System.Drawing;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using DevExpress.ExpressApp.DC;
+using DevExpress.Xpo;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
@@ -18,7 +20,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 namespace DevExpress.XtraGrid {
 public class GridControl : UserControl, ISupportInitialize {
     internal readonly DataGridView Grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false,
-        AllowUserToDeleteRows = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false, RowHeadersWidth = 24 };
+        AllowUserToDeleteRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false, RowHeadersWidth = 24 };
     BaseView view; object src;
     public GridControl() { Size = new Size(400, 200); Controls.Add(Grid); }
     public readonly List<BaseView> ViewCollection = new List<BaseView>();
@@ -152,6 +154,7 @@ public class GridView : BaseView {
         g.CellClick += (s, e) => CellClick(e.RowIndex, Col(e.ColumnIndex));
         g.CellFormatting += (s, e) => {
             var edit = Col(e.ColumnIndex)?.ColumnEdit;
+            if (e.Value is PersistentBase r) { e.Value = XType.Text(r); e.FormattingApplied = true; }
             if (e.RowIndex < 0 || edit == null || edit is RepositoryItemCheckEdit) return;
             var text = edit.GetDisplayText(e.Value);
             e.Value = text == "" && edit is RepositoryItemButtonEdit ? "..." : text;

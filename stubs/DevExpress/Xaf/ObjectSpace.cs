@@ -39,6 +39,8 @@ class XType : ITypeInfo {
     }
     public Type Type { get; }
     public IMemberInfo FindMember(string name) => M.FirstOrDefault(m => m.Name == name);
+    // An object as a lookup or grid cell shows it: by its first text property.
+    internal static object Text(object o) => Get(o.GetType()).M.FirstOrDefault(x => x.MemberType == typeof(string))?.GetValue(o) ?? o;
 }
 }
 

@@ -172,7 +172,7 @@ public class LookupPropertyEditor : WinPropertyEditor {
     ComboBox C => (ComboBox)Control;
     protected override object CreateControlCore() {
         var c = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true };
-        c.Format += (s, e) => e.Value = XType.Get(e.ListItem.GetType()).M.FirstOrDefault(x => x.MemberType == typeof(string))?.GetValue(e.ListItem) ?? e.ListItem;
+        c.Format += (s, e) => e.Value = XType.Text(e.ListItem);
         c.SelectedIndexChanged += (s, e) => WriteValue();
         return c;
     }

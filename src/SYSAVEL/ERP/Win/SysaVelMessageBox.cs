@@ -16,11 +16,13 @@ namespace SYSAVEL.ERP.Win
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
-            var label = new Label { Name = "Message", Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Location = new Point(12, 12) };
+            var label = new Label { Name = "Message", Text = text, Location = new Point(12, 12) };
+            // The text's size wrapped at 420 px (Mono's PreferredSize counts one line).
+            label.Size = TextRenderer.MeasureText(text, label.Font, new Size(420, int.MaxValue), TextFormatFlags.WordBreak);
             Controls.Add(label);
             string[] answers = Answers[(int)buttons].Split(' ');
-            int top = label.PreferredSize.Height + 24, n = answers.Length;
-            ClientSize = new Size(Math.Max(label.PreferredSize.Width + 24, n * 81 + 12), top + 35);
+            int top = label.Height + 24, n = answers.Length;
+            ClientSize = new Size(Math.Max(label.Width + 24, n * 81 + 12), top + 35);
             for (int i = 0; i < n; i++)
             {
                 var button = new Button { Name = answers[i], Text = answers[i], Size = new Size(75, 23), Location = new Point(ClientSize.Width - (n - i) * 81, top),

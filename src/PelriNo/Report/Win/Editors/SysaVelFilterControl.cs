@@ -49,7 +49,7 @@ namespace PelriNo.Report.Win.Editors
             Height = LayoutControl.Root.Items.OfType<LayoutControlItem>().Sum(i => i.Control.Height + 4) + 4;
         }
 
-        // A lookup is read again each time it drops down; text not matching a row is taken as typed.
+        // A lookup is read when made and again each time it drops down; text not matching a row is taken as typed.
         static Control Edit(string name, FieldFilterInfo f, object value, Action<object> setValue)
         {
             if (f.IsDate)
@@ -63,19 +63,23 @@ namespace PelriNo.Report.Win.Editors
             LookUpField lookUp = f.LookUp;
             var edit = new ComboBox { Name = name, Width = 200, Text = lookUp?.NullText };
             DataRowView[] rows = { };
+            EventHandler read = (o, e) =>
+            {
+                string text = edit.Text;
+                var table = new DataTable();
+                using (SqlConnection cnn = DefaultConnection.CreateConnection())
+                    new SqlDataAdapter(lookUp.LookupSql, cnn).Fill(table);
+                // DataView filters spell "not equal" as <>.
+                rows = new DataView(table, lookUp.PopupFilterString?.Replace("!=", "<>"), lookUp.SortField, DataViewRowState.CurrentRows).Cast<DataRowView>().ToArray();
+                edit.Items.Clear();
+                edit.Items.AddRange(rows.Select(r => r[lookUp.DisplayField].ToString()).ToArray());
+                edit.Text = text;
+            };
             if (lookUp != null)
-                edit.DropDown += (o, e) =>
-                {
-                    string text = edit.Text;
-                    var table = new DataTable();
-                    using (SqlConnection cnn = DefaultConnection.CreateConnection())
-                        new SqlDataAdapter(lookUp.LookupSql, cnn).Fill(table);
-                    // DataView filters spell "not equal" as <>.
-                    rows = new DataView(table, lookUp.PopupFilterString?.Replace("!=", "<>"), lookUp.SortField, DataViewRowState.CurrentRows).Cast<DataRowView>().ToArray();
-                    edit.Items.Clear();
-                    edit.Items.AddRange(rows.Select(r => r[lookUp.DisplayField].ToString()).ToArray());
-                    edit.Text = text;
-                };
+            {
+                read(edit, EventArgs.Empty);
+                edit.DropDown += read;
+            }
             edit.TextChanged += (o, e) =>
             {
                 DataRowView row = rows.FirstOrDefault(r => r[lookUp.DisplayField].ToString() == edit.Text);
