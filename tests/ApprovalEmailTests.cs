@@ -47,7 +47,7 @@ namespace Tests
             c.Close();
         }
 
-        // Requester u0; approvers u1, u2 at levels 1, 2: the first approved, the next rejected if asked.
+        // Requester u0; approvers u1, u2 at levels 1, 2: the first approved, the next rejected if asked; approved -1: no approvers.
         void Save(int approved, bool rejected, int setupFor)
         {
             var os = App.CreateObjectSpace();
@@ -59,7 +59,7 @@ namespace Tests
             for (int l = 1; l < 3; l++)
             {
                 var a = os.CreateObject<PurchaseRequisitionApprovals>();
-                a.Level = l; a.ApproverUser = u[l]; a.IsApproved = l <= approved; a.IsRejected = rejected && l == approved + 1;
+                a.Level = l; a.ApproverUser = approved < 0 ? null : u[l]; a.IsApproved = l <= approved; a.IsRejected = rejected && l == approved + 1;
                 pr.PurchaseRequisitionApprovalsCollection.Add(a);
             }
             os.CommitChanges();
@@ -88,6 +88,7 @@ namespace Tests
         [TestCase(1, 0, 0)]
         [TestCase(2, 1, 0)]
         [TestCase(0, 0, 1)]
+        [TestCase(-1, 0, 0)]
         public void NothingIsSent(int approved, int setupFor, int asked)
         {
             if (asked > 0) Answer("No");

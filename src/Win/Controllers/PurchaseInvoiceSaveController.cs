@@ -40,6 +40,8 @@ namespace PelriNo.Purchase.Win.Controllers
         protected override void OnDeactivated()
         {
             // Unsubscribe from previously subscribed events and release other references and resources.
+            ModificationsController mc = Frame.GetController<ModificationsController>();
+            if (mc != null) mc.SaveAction.Executed -= SaveAction_Executed;
             base.OnDeactivated();
         }
 

@@ -51,8 +51,8 @@ namespace PelriNo.Purchase.Win.Controllers
             if (latestApproval != null && currentApproval != null && requisition.RequestByUser != null)
             {
                 SysaVelUser latestApproverUser = os.GetObjectByKey<SysaVelUser>(latestApproval.ApproverUser.UserId);
-                // Only this lookup guards ApproverUser against null. The latest-approval lookup
-                // above does not.
+                // A pending level may have no approver user yet. The latest-approval lookup
+                // above does not guard it.
                 SysaVelUser currentApproverUser = os.GetObjectByKey<SysaVelUser>(currentApproval.ApproverUser?.UserId);
                 SysaVelUser requestByUser = os.GetObjectByKey<SysaVelUser>(requisition.RequestByUser.UserId);
                 if (latestApproverUser != null && !string.IsNullOrEmpty(latestApproverUser.Email) &&
@@ -144,7 +144,7 @@ namespace PelriNo.Purchase.Win.Controllers
             var currentApproval = requisition.PurchaseRequisitionApprovalsCollection.Where(o => !o.IsApproved && !o.IsRejected).OrderBy(o => o.Level).FirstOrDefault();
             if (currentApproval != null && requisition.RequestByUser != null)
             {
-                SysaVelUser currentApproverUser = os.GetObjectByKey<SysaVelUser>(currentApproval.ApproverUser.UserId);
+                SysaVelUser currentApproverUser = os.GetObjectByKey<SysaVelUser>(currentApproval.ApproverUser?.UserId);
                 SysaVelUser currentUser = os.GetObjectByKey<SysaVelUser>(requisition.RequestByUser.UserId);
                 if (currentApproverUser != null && !string.IsNullOrEmpty(currentApproverUser.Email) &&
                     currentUser != null && !string.IsNullOrEmpty(currentUser.Email))

@@ -52,10 +52,10 @@ namespace PelriNo.Purchase.Win.Editors {
 
             };
 
-            // On focus, clears a field that shows exactly "0.0000000" so typing starts from empty.
+            // On focus, clears a field that shows zero in the setting's decimal places so typing starts from empty.
             repositoryItem.Enter += delegate(object sender, EventArgs e) {
                 TextEdit edit = (TextEdit)sender;
-                if (edit == null || edit.Text != "0.0000000")
+                if (edit == null || edit.Text != 0m.ToString("N" + i))
                     return;
                 edit.Text = "";
             };
