@@ -52,7 +52,8 @@ namespace PelriNo.Purchase.Win.Editors {
 
             };
 
-            // On focus, clears a field that shows zero in the setting's decimal places so typing starts from empty.
+            // On focus, clears a field that shows zero in the setting's decimal places so typing
+            // starts from empty.
             repositoryItem.Enter += delegate(object sender, EventArgs e) {
                 TextEdit edit = (TextEdit)sender;
                 if (edit == null || edit.Text != 0m.ToString("N" + i))
