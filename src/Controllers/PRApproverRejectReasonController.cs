@@ -85,20 +85,20 @@ namespace PelriNo.Purchase.Controllers
             svp.CreatedView = Application.CreateDetailView(objectspace, _PRApprovalRejectReason, true);
 
             svp.TargetWindow = TargetWindow.NewModalWindow;
-            DialogController dialogCotnroller = Application.CreateController<DialogController>();
+            DialogController dialogController = Application.CreateController<DialogController>();
             
             // The dialog's object space is not saved. Accepting copies the reason text back onto
             // the row instead.
-            dialogCotnroller.SaveOnAccept = false;
-            dialogCotnroller.Accepting += new EventHandler<DialogControllerAcceptingEventArgs>(dialogCotnroller_Accepting);
-            dialogCotnroller.WindowTemplateChanged += dialogCotnroller_WindowTemplateChanged;
-            svp.Controllers.Add(dialogCotnroller);
+            dialogController.SaveOnAccept = false;
+            dialogController.Accepting += new EventHandler<DialogControllerAcceptingEventArgs>(dialogController_Accepting);
+            dialogController.WindowTemplateChanged += dialogController_WindowTemplateChanged;
+            svp.Controllers.Add(dialogController);
 
             // The handler that resizes the window runs once the dialog's window template exists.
             Application.ShowViewStrategy.ShowView(svp, new ShowViewSource(null, null));
         }
 
-        private void dialogCotnroller_WindowTemplateChanged(object sender, EventArgs e)
+        private void dialogController_WindowTemplateChanged(object sender, EventArgs e)
         {
             ISysaVelApplication app = Application as ISysaVelApplication;
             if (app != null)
@@ -112,7 +112,7 @@ namespace PelriNo.Purchase.Controllers
         /// RejectedReason is set through type info by name, so this works for any
         /// IBillingApprovalProcess that has that member. If the member is missing, nothing happens.
         /// </summary>
-        private void dialogCotnroller_Accepting(object sender, DialogControllerAcceptingEventArgs e)
+        private void dialogController_Accepting(object sender, DialogControllerAcceptingEventArgs e)
         {
             string newValue = _PRApprovalRejectReason.Reason;
             // The row is read again at accept time, so the reason goes to whichever row is current

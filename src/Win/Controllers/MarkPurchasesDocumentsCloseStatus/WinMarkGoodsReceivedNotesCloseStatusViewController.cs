@@ -35,14 +35,14 @@ namespace PelriNo.Purchase.Win.Controllers.MarkPurchasesDocumentsCloseStatus
 
         private void Setup(GridView view)
         {
-            view.CellValueChanged += sysaVelGridView1_CellValueChanged;
+            view.CellValueChanged += view_CellValueChanged;
         }
 
         /// <summary>
         /// Redraws the row right after the IsClosed checkbox changes so the new close state shows
         /// at once. Other columns are ignored.
         /// </summary>
-        private void sysaVelGridView1_CellValueChanged(object sender, CellValueChangedEventArgs e)
+        private void view_CellValueChanged(object sender, CellValueChangedEventArgs e)
         {
             GridView view = (GridView)sender;
             if (e.Column.FieldName == "IsClosed")
