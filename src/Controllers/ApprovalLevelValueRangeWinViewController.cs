@@ -19,7 +19,7 @@ namespace PelriNo.Purchase.Controllers
                 spinEditor.Properties.MinValue = 1;
                 spinEditor.Properties.MaxValue = 30;
 
-                if (spinEditor.Properties.MaxValue != 0 || spinEditor.Properties.MaxValue != 0)
+                if (spinEditor.Properties.MinValue != 0 || spinEditor.Properties.MaxValue != 0)
                     spinEditor.TextChanged += spinEdit_TextChanged;
             }
         }

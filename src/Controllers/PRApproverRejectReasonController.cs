@@ -77,8 +77,7 @@ namespace PelriNo.Purchase.Controllers
         {
             IBillingApprovalProcess pr = View.CurrentObject as IBillingApprovalProcess;
 
-            XPObjectSpace objectspace = null;
-            objectspace = (XPObjectSpace)Application.CreateObjectSpace();
+            XPObjectSpace objectspace = (XPObjectSpace)Application.CreateObjectSpace();
             ShowViewParameters svp = new ShowViewParameters();
 
             _PRApprovalRejectReason = PRApprovalRejectReason.GetInstance(objectspace.Session, pr.Id, pr.ApproverUserId, pr.RejectedReason);

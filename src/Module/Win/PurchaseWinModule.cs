@@ -82,7 +82,7 @@ namespace PelriNo.Purchase.Module.Win {
                 case "CloseOutstandingPurchaseDocuments_ListView":
                     // Handled must be set, or XAF will also try to open a list view under this id.
                     e.Handled = true;
-                    ViewHelper.ShowForm<SYSAVEL.ERP.Win.Forms.Purchases.CloseOutstandingPurchaseDocuments>((string)null);
+                    ViewHelper.ShowForm<SYSAVEL.ERP.Win.Forms.Purchases.CloseOutstandingPurchaseDocuments>(null);
                     break;
 
             }

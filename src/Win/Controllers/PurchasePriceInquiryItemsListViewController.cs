@@ -34,7 +34,7 @@ namespace PelriNo.Purchase.Win.Controllers
             base.OnViewControlsCreated();
 
             // Assumes the list uses a GridListEditor; any other editor makes this cast throw.
-            GridListEditor listEditor = ((DevExpress.ExpressApp.Win.Editors.GridListEditor)View.Editor);
+            GridListEditor listEditor = (GridListEditor)View.Editor;
             GridView view = listEditor.GridView;
 
             view.FocusedRowChanged += view_FocusedRowChanged;

@@ -39,8 +39,7 @@ namespace PelriNo.Purchase.Win.Controllers
         {
             ISysaVelApplication app = (Application as ISysaVelApplication);
 
-            var linkedDeposit = _DepositInquiry.GetDepositItems();
-            if (linkedDeposit.Count > 0)
+            if (_DepositInquiry.GetDepositItems().Count > 0)
             {
                 // Saved before the prompt, so a "No" answer still keeps the deposits.
                 base.SaveDeposit(_DepositInquiry.GetDepositItems());

@@ -187,13 +187,11 @@ namespace SYSAVEL.ERP.Win.Forms.Purchases
 				CriteriaOperator criteria = filter.GetCriteria();
 				string where = CriteriaToWhereClauseHelper.GetMsSqlWhere(criteria);
 				if (string.IsNullOrEmpty(where)) continue;
-				string src = string.Format("{0} Where {1}", _docSources[filter], where);
-				sourceSqls.Add(src);
+				sourceSqls.Add(string.Format("{0} Where {1}", _docSources[filter], where));
 			}
 
 			// UNION without ALL also drops duplicate rows between branches.
-			string sql = string.Join("\nUnion\n", sourceSqls);
-			return sql;
+			return string.Join("\nUnion\n", sourceSqls);
 		}
 
 
