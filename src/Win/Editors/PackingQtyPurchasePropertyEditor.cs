@@ -41,14 +41,13 @@ namespace PelriNo.Purchase.Win.Editors {
 
             RepositoryItemTextEdit repositoryItem = (RepositoryItemTextEdit)item;
 
-            int i = 0;
+            int decimalPlaces = 0;
 
             if (ObjectTypeInfo != null) {
-                System.Type objtype = ObjectTypeInfo.Type;
                 // This cast assumes an XPO object space; any other kind throws an
                 // InvalidCastException here.
                 DevExpress.Xpo.Session session = ((DevExpress.ExpressApp.Xpo.XPObjectSpace)_objectSpace).Session;
-                i = PelriNo.BO.Maint.SystemData.GetSystemData<int>(session, "PackingQtyDecimalPointInPurchase", 0);
+                decimalPlaces = PelriNo.BO.Maint.SystemData.GetSystemData<int>(session, "PackingQtyDecimalPointInPurchase", 0);
 
             };
 
@@ -56,22 +55,22 @@ namespace PelriNo.Purchase.Win.Editors {
             // starts from empty.
             repositoryItem.Enter += delegate(object sender, EventArgs e) {
                 TextEdit edit = (TextEdit)sender;
-                if (edit == null || edit.Text != 0m.ToString("N" + i))
+                if (edit == null || edit.Text != 0m.ToString("N" + decimalPlaces))
                     return;
                 edit.Text = "";
             };
 
 
             repositoryItem.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.Numeric;
-            repositoryItem.Mask.EditMask = string.Format("N{0}", i);
+            repositoryItem.Mask.EditMask = string.Format("N{0}", decimalPlaces);
             repositoryItem.Mask.UseMaskAsDisplayFormat = true;
             repositoryItem.DisplayFormat.FormatType = FormatType.Numeric;
-            repositoryItem.DisplayFormat.FormatString = string.Format("{{0:N{0}}}", i);
+            repositoryItem.DisplayFormat.FormatString = string.Format("{{0:N{0}}}", decimalPlaces);
 
             //////workaound for devexpress bug -not displaying the edit mask properly
             repositoryItem.CustomDisplayText += delegate(object s, CustomDisplayTextEventArgs e) {
                 // A value of zero shows as empty text instead of a formatted zero.
-                if (Object.Equals(e.Value, (decimal)0))
+                if (Object.Equals(e.Value, 0m))
                     e.DisplayText = String.Empty;
             };
 
