@@ -55,11 +55,10 @@ namespace PelriNo.Purchase.Win.Controllers {
         /// no matching setting, the field is left untouched.
         /// </summary>
         private void SetLandingCostVisibility(string fieldname) {
-            DevExpress.ExpressApp.DetailView view = this.View;
             bool IsLandingCostModuleEnabled = PelriNo.Sys.SysaVelModuleHelper.IsModuleEnabled(PelriNo.Sys.ModuleValue2.LandingCost, SYSAVEL.ERP.Sys.Plugin.Base.ModuleType.Global);
             PelriNo.BO.Purchase.LandingCostSettings _Setting = _LandingCostSettings.Where(o => o.ApplyTo == fieldname).FirstOrDefault();
 
-            WinPropertyEditor control = (view.FindItem(fieldname) as WinPropertyEditor);
+            WinPropertyEditor control = (View.FindItem(fieldname) as WinPropertyEditor);
             if (control != null && control.Control != null && _Setting != null) {
                 // An empty description falls back to the field name, so "CostA" is shown as its
                 // caption.
@@ -75,7 +74,7 @@ namespace PelriNo.Purchase.Win.Controllers {
 
             // The matching "<field>Proportional" item, such as CostAProportional, follows the same
             // rule as its cost field.
-            WinPropertyEditor fieldItem = (view.FindItem(fieldname + "Proportional") as WinPropertyEditor);
+            WinPropertyEditor fieldItem = (View.FindItem(fieldname + "Proportional") as WinPropertyEditor);
             if (fieldItem != null && fieldItem.Control != null && _Setting != null)
             {
                 if (IsLandingCostModuleEnabled && _Setting.IsEnabled) 
