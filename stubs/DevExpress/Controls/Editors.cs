@@ -51,7 +51,8 @@ public class RepositoryItem {
 }
 public class RepositoryItemTextEdit : RepositoryItem {
     public readonly MaskProperties Mask = new MaskProperties();
-    internal override string Format(object v) => Mask.UseMaskAsDisplayFormat && Mask.MaskType != MaskType.None && v is IFormattable f ? f.ToString(Mask.EditMask, null) : base.Format(v);
+    internal string MaskText(object v) => Mask.MaskType != MaskType.None && v is IFormattable f ? f.ToString(Mask.EditMask, null) : null;
+    internal override string Format(object v) => (Mask.UseMaskAsDisplayFormat ? MaskText(v) : null) ?? base.Format(v);
 }
 public class RepositoryItemButtonEdit : RepositoryItemTextEdit {
     public readonly EditorButton[] Buttons = { new EditorButton() };
@@ -84,7 +85,7 @@ public class BaseEdit : Control {
     protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); if (HasChildren) Controls[0].Focus(); }
 }
 
-// Shows the display text, or while focused the value in its numeric mask or its own text; typed text is parsed into EditValue.
+// Shows the display text, or while focused the value in its mask (else its own text); typed text is parsed into EditValue.
 public class TextEdit : BaseEdit {
     internal readonly TextBox Box = new TextBox { Dock = DockStyle.Fill };
     public TextEdit() : this(new RepositoryItemTextEdit()) { }
@@ -97,7 +98,7 @@ public class TextEdit : BaseEdit {
     public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)P;
     public override string Text { get => Box.Text; set => Box.Text = value; }
     internal virtual Type ValueType => EditValue?.GetType() ?? (Properties.Mask.MaskType == MaskType.Numeric ? typeof(decimal) : typeof(string));
-    internal virtual string EditText => Properties.Mask.MaskType == MaskType.Numeric && EditValue is IFormattable f ? f.ToString(Properties.Mask.EditMask, null) : Convert.ToString(EditValue);
+    internal virtual string EditText => Properties.MaskText(EditValue) ?? Convert.ToString(EditValue);
     object Parse(string text) {
         var t = ValueType;
         if (t == typeof(string)) return text;
